@@ -196,8 +196,8 @@ namespace LorroNix
         /// <param name="address"></param>
         public void InitAddressLine(string address)
         {
-            // Address is stored lower-cased, and every Tag built from it is lower-case too.
-            Address = address.ToLower();
+            // Address is stored in its own case, and every Tag built from it keeps that case.
+            Address = address;
             string prevaddr = "";
 
             // Only long paths are shortened: leading segments are dropped up to and including each
@@ -211,11 +211,9 @@ namespace LorroNix
                 {
                     address = address.Remove(0, address.IndexOf("\\") + 1);
                 }
-                // prevaddr becomes the dropped prefix, lower-cased, with its trailing backslash,
-                // so the links after ".." still carry full paths. The text is searched in the
-                // original casing but the Remove runs on the lower-cased copy, which only lines up
-                // while lowering keeps the length.
-                prevaddr = prevaddr.ToLower().Remove(prevaddr.IndexOf(address), address.Length);
+                // prevaddr becomes the dropped prefix with its trailing backslash, so the links
+                // after ".." still carry full paths.
+                prevaddr = prevaddr.Remove(prevaddr.IndexOf(address), address.Length);
                 // The ".." entry is the first segment, so CreateAddressLine gives it an empty Tag
                 // and does not add it to prevaddr.
                 address = "..\\" + address;
@@ -225,7 +223,7 @@ namespace LorroNix
             Controls.Clear();
             // The height is reset to one 40-pixel row because an expanded view may have grown it.
             Size = new Size(Size.Width, 40);
-            CreateAddressLine(address.ToLower().Split('\\'), prevaddr, new Point(2, 2), true);
+            CreateAddressLine(address.Split('\\'), prevaddr, new Point(2, 2), true);
         }
 
         void InitializeComponent()

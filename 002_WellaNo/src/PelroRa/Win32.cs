@@ -10,6 +10,7 @@ namespace PelroRa
       #region Class Definition
       public const short WSADESCRIPTION_LEN = 256;
       public const short WSASYS_STATUS_LEN = 128;
+      public const int WSA_E_NO_MORE = 10110;
 
       // Need for initialization of sockets interface
       [StructLayout(LayoutKind.Sequential,CharSet=CharSet.Ansi)]

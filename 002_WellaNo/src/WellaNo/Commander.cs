@@ -469,22 +469,23 @@ namespace WellaNo
 		/// <returns>Полный путь объекта</returns>
 		public string GetFullIOPath(string fp)
 		{
-			fp=fp.ToUpper();
+			// Compared in upper case; the path is built from the names' own case.
+			string up=fp.ToUpper();
 			string str="";
-			if (fp.IndexOf(".\\INTERNAL")==0)
+			if (up.IndexOf(".\\INTERNAL")==0)
 			{
-				if (fp==".\\INTERNAL") str="."; else str="."+fp.Substring(10);
+				if (up==".\\INTERNAL") str="."; else str="."+fp.Substring(10);
 				return str;
 			}
 			else
 			{
 				foreach(string st in flashDrive)
 				{
-					if (fp.IndexOf(st)==0) return ".\\"+fp;
+					if (up.IndexOf(st)==0) return ".\\"+fp;
 				}
-				// A plain "." stands for the device list, so it maps to the upper-cased device
-				// name.
-				if (fp==".") str=deviceName.ToUpper(); else str=fp;
+				// A plain "." and the device name stand for the device list, so they map to the
+				// upper-cased device name.
+				if (up=="." || up==deviceName.ToUpper()) str=deviceName.ToUpper(); else str=fp;
 				return str;
 			}
 		}
@@ -614,9 +615,8 @@ namespace WellaNo
 			if (str.Length==0) return false;
 			for(short i=0;i<str.Length;i++)
 			{
-				// Keeps only the part after the last backslash, so the names can be compared with
-				// the item Tags.
-				str[i]=str[i].Remove(0,str[i].LastIndexOf("\\")+1);
+				// Keeps only the file name, so the names can be compared with the item Tags.
+				str[i]=Path.GetFileName(str[i]);
 			}
 			str=this.Filter_Files(str,currentDirectory);
 			NumericComparer	comparer=new NumericComparer();
@@ -692,7 +692,7 @@ namespace WellaNo
 			{
 				for(short i=0;i<tempStrings.Length;i++)
 				{
-					tempStrings[i]=tempStrings[i].Remove(0,tempStrings[i].LastIndexOf("\\")+1);
+					tempStrings[i]=Path.GetFileName(tempStrings[i]);
 				}
 				tempStrings=Filter_Dirs(tempStrings,currentDirectoryF);
 				Array.Sort(tempStrings,comparer);
@@ -730,7 +730,7 @@ namespace WellaNo
 			{
 				for(short i=0;i<tempStrings.Length;i++)
 				{
-					tempStrings[i]=tempStrings[i].Remove(0,tempStrings[i].LastIndexOf("\\")+1);
+					tempStrings[i]=Path.GetFileName(tempStrings[i]);
 				}
 				tempStrings=Filter_Dirs(tempStrings,currentDirectoryS);
 				comparer=new NumericComparer();
@@ -765,7 +765,7 @@ namespace WellaNo
 			tempStrings=Directory.GetFiles(currentDirectoryF);
 			for(short i=0;i<tempStrings.Length;i++)
 			{
-				tempStrings[i]=tempStrings[i].Remove(0,tempStrings[i].LastIndexOf("\\")+1);
+				tempStrings[i]=Path.GetFileName(tempStrings[i]);
 			}
 			tempStrings=Filter_Files(tempStrings,currentDirectoryF);
 			comparer=new NumericComparer();
@@ -775,7 +775,7 @@ namespace WellaNo
 			tempStrings=Directory.GetFiles(currentDirectoryS);
 			for(short i=0;i<tempStrings.Length;i++)
 			{
-				tempStrings[i]=tempStrings[i].Remove(0,tempStrings[i].LastIndexOf("\\")+1);
+				tempStrings[i]=Path.GetFileName(tempStrings[i]);
 			}
 			tempStrings=Filter_Files(tempStrings,currentDirectoryS);
 			comparer=new NumericComparer();
@@ -1131,7 +1131,7 @@ namespace WellaNo
 				string[] tempStrings=Directory.GetDirectories(path);
 				for (short i=0;i<tempStrings.Length;i++)
 				{
-					tempStrings[i]=tempStrings[i].Remove(0,(tempStrings[i].LastIndexOf("\\")+1));
+					tempStrings[i]=Path.GetFileName(tempStrings[i]);
 				}
 				tempStrings=Filter_Dirs(tempStrings,path);
 				if (tempStrings.Length!=0)
@@ -1176,7 +1176,7 @@ namespace WellaNo
 				if (tempStrings.Length==0) return;
 				for (short i=0;i<tempStrings.Length;i++)
 				{
-					tempStrings[i]=tempStrings[i].Remove(0,(tempStrings[i].LastIndexOf("\\")+1));
+					tempStrings[i]=Path.GetFileName(tempStrings[i]);
 				}
 				tempStrings=Filter_Files(tempStrings,path);
 				NumericComparer	comparer=new NumericComparer();

@@ -1,9 +1,7 @@
-using System.Net.IrDA;
 using System.Xml.Serialization;
 using System.Windows.Forms;
 using System.Web.Services;
 
-using PhPVClasses;
 using PelroRa;
 
 namespace WellaNo

@@ -1,0 +1,22 @@
+#!/usr/bin/env bash
+# Builds WellaNo and starts it as on the device. The stand-in device lives under $WELLANO_DEVICE
+# (default /tmp/wellano-device): root/ is the device's root folder and the program's working
+# folder, with one memory card, "STORAGE CARD", a symbolic link to card/; registry/ is a fresh
+# copy of the stand-in device registry (stubs/registry). Without a display it runs under xvfb-run.
+set -e
+top=$(cd "$(dirname "$0")/.." && pwd)
+dev=${WELLANO_DEVICE:-/tmp/wellano-device}
+dotnet build "$top/WellaNo.sln" -nologo -v q
+if [ ! -d "$dev/root" ]; then
+  mkdir -p "$dev/root/My Documents" "$dev/card/My Pictures"
+  echo "WellaNo" > "$dev/root/My Documents/readme.txt"
+  ln -s "$dev/card" "$dev/root/STORAGE CARD"
+fi
+rm -rf "$dev/registry"
+mkdir -p "$dev/registry"
+if [ -d "$top/stubs/registry" ]; then cp -r "$top/stubs/registry/." "$dev/registry/"; fi
+cd "$dev/root"
+export MONO_IOMAP=all MONO_REGISTRY_PATH="$dev/registry"
+exe="$top/002_WellaNo/bin/Debug/net48/WellaNo.exe"
+if [ -n "${DISPLAY:-}" ]; then exec mono "$exe"; fi
+exec xvfb-run -a -s "-screen 0 480x640x24" mono "$exe"
