@@ -13,7 +13,7 @@ public class DialogTests
 		foreach (bool ok in new[] { true, false })
 		{
 			var frm = new frmCreateUpdate { dlgTitle = "Find", lCaption = "Enter letters", FolderName = "given", createUpdate = true };
-			TestEnv.Answer<frmCreateUpdate>(f =>
+			TestEnv.Answer(f =>
 			{
 				TestEnv.Field<TextBox>(f, "tbName").Text = "edited";
 				TestEnv.Field<MenuItem>(f, ok ? "miOK" : "miCancel").PerformClick();
@@ -32,7 +32,7 @@ public class DialogTests
 		using (var p = System.Diagnostics.Process.Start(stat)) fs = p.StandardOutput.ReadToEnd().Split(' ').Select(long.Parse).ToArray();
 		var size = new Commander();
 		var frm = new frmFreeSpace { Address = ".\\SD" };
-		TestEnv.Answer<frmFreeSpace>(f => f.Close());
+		TestEnv.Answer(f => f.Close());
 		frm.ShowDialog();
 		Assert.Equal("SD", TestEnv.Field<Label>(frm, "lTitle").Text);
 		Assert.Equal(size.GetSize(fs[0] * fs[1]), TestEnv.Field<Label>(frm, "lTotalData").Text);

@@ -5,35 +5,11 @@ using LorroNix;
 using WellaNo;
 using Xunit;
 
-public class MainWindowTests : IDisposable
+public class MainWindowTests : MainWindow
 {
-	frmMain form;
-	ListView upper;
-	AddressTextBox address;
-
-	void Start(params string[] entries)
-	{
-		TestEnv.NewDevice(entries);
-		form = new frmMain();
-		form.Show();
-		upper = TestEnv.Field<ListView>(form, "lvUpper");
-		address = TestEnv.Field<AddressTextBox>(form, "atbUpper");
-	}
-
-	public void Dispose()
-	{
-		form.Dispose();
-	}
-
-	void Open(string name)
-	{
-		foreach (ListViewItem item in upper.Items) item.Selected = item.Text == name;
-		TestEnv.Raise(upper, "OnItemActivate", EventArgs.Empty);
-	}
-
 	void ClickAddress(string segment)
 	{
-		TestEnv.Raise(address.Controls.OfType<LinkLabel>().Single(l => l.Text == segment), "OnClick", EventArgs.Empty);
+		TestEnv.Raise(upperAddress.Controls.OfType<LinkLabel>().Single(l => l.Text == segment), "OnClick", EventArgs.Empty);
 	}
 
 	[Fact]
@@ -41,30 +17,30 @@ public class MainWindowTests : IDisposable
 	{
 		Start("Docs/");
 		Assert.Equal(new[] { "INTERNAL", "SD" }, TestEnv.Names(upper));
-		Assert.Equal(new[] { "INTERNAL", "SD" }, TestEnv.Names(TestEnv.Field<ListView>(form, "lvLower")));
+		Assert.Equal(new[] { "INTERNAL", "SD" }, TestEnv.Names(lower));
 	}
 
 	[Fact]
 	public void AFolderListsItsFoldersBeforeItsFilesInNumericOrder()
 	{
 		Start("d10/", "d2/", "f10.txt", "f2.txt", "a.txt");
-		Open("INTERNAL");
+		Open(upper, "INTERNAL");
 		Assert.Equal(new[] { "..", "d2", "d10", "a.txt", "f2.txt", "f10.txt" }, TestEnv.Names(upper));
-		Assert.Equal(".\\INTERNAL", address.Addr);
+		Assert.Equal(".\\INTERNAL", upperAddress.Addr);
 	}
 
 	[Fact]
 	public void UpGoesToTheParentAndFromARootToTheDeviceList()
 	{
 		Start("Docs/Sub/x.txt");
-		Open("INTERNAL"); Open("Docs"); Open("Sub");
+		Open(upper, "INTERNAL", "Docs", "Sub");
 		Assert.Equal(new[] { "..", "x.txt" }, TestEnv.Names(upper));
-		Open("..");
+		Open(upper, "..");
 		Assert.Equal(new[] { "..", "Sub" }, TestEnv.Names(upper));
-		Assert.Equal(".\\INTERNAL\\Docs", address.Addr);
-		Open(".."); Open("..");
+		Assert.Equal(".\\INTERNAL\\Docs", upperAddress.Addr);
+		Open(upper, "..", "..");
 		Assert.Equal(new[] { "INTERNAL", "SD" }, TestEnv.Names(upper));
-		Open("SD"); Open("..");
+		Open(upper, "SD", "..");
 		Assert.Equal(new[] { "INTERNAL", "SD" }, TestEnv.Names(upper));
 	}
 
@@ -73,14 +49,26 @@ public class MainWindowTests : IDisposable
 	{
 		Start("My Docs/Deep/Er/f.txt");
 		System.IO.Directory.CreateDirectory("SD/Pics/Deep");
-		Open("INTERNAL"); Open("My Docs"); Open("Deep"); Open("Er");
+		Open(upper, "INTERNAL", "My Docs", "Deep", "Er");
 		ClickAddress("My Docs");
 		Assert.Equal(new[] { "..", "Deep" }, TestEnv.Names(upper));
-		Assert.Equal(".\\INTERNAL\\My Docs", address.Addr);
+		Assert.Equal(".\\INTERNAL\\My Docs", upperAddress.Addr);
 		ClickAddress(".");
 		Assert.Equal(new[] { "INTERNAL", "SD" }, TestEnv.Names(upper));
-		Open("SD"); Open("Pics"); Open("Deep");
+		Open(upper, "SD", "Pics", "Deep");
 		ClickAddress("Pics");
 		Assert.Equal(new[] { "..", "Deep" }, TestEnv.Names(upper));
+	}
+
+	[Fact]
+	public void AColumnClickSortsTheItemsUnderUp()
+	{
+		Start("d2/", "d10/", "f2.txt", "f10.txt");
+		Open(upper, "INTERNAL");
+		Menu("miListDetails");
+		TestEnv.Raise(upper, "OnColumnClick", new ColumnClickEventArgs(0));
+		Assert.Equal(new[] { "..", "f10.txt", "f2.txt", "d10", "d2" }, TestEnv.Names(upper));
+		TestEnv.Raise(upper, "OnColumnClick", new ColumnClickEventArgs(1));
+		Assert.Equal("..", upper.Items[0].Text);
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -67,16 +68,51 @@ static class TestEnv
 		m.Invoke(control, new object[] { e });
 	}
 
-	/// <summary>Answers the next dialog of type T (a MessageBox's form for Form) once it shows.</summary>
-	public static void Answer<T>(Action<T> act) where T : Form
+	static Timer answering;
+	/// <summary>The texts of the message boxes answered since the last Answer.</summary>
+	public static List<string> Messages = new List<string>();
+
+	/// <summary>
+	/// Answers the dialogs that open next, a step each in order, as the user would; a message
+	/// box's text goes into Messages. A dialog beyond the steps is cancelled and noted.
+	/// </summary>
+	public static void Answer(params Action<Form>[] steps)
 	{
-		var timer = new Timer { Interval = 50 };
-		timer.Tick += (s, e) =>
+		StopAnswering();
+		Messages = new List<string>();
+		var answered = new HashSet<Form>();
+		int next = 0;
+		answering = new Timer { Interval = 50 };
+		answering.Tick += (s, e) =>
 		{
 			foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
-				if (f is T && f.Visible && f.Modal) { timer.Stop(); timer.Dispose(); act((T)f); return; }
+			{
+				if (!f.Visible || !f.Modal || answered.Contains(f)) continue;
+				answered.Add(f);
+				if (f.GetType().Name == "MessageBoxForm") Messages.Add(Field<string>(f, "msgbox_text"));
+				if (next < steps.Length) steps[next++](f);
+				else { Messages.Add("unexpected " + f.Text); f.DialogResult = DialogResult.Cancel; }
+				return;
+			}
 		};
-		timer.Start();
+		answering.Start();
+	}
+
+	public static void StopAnswering()
+	{
+		if (answering != null) answering.Dispose();
+		answering = null;
+	}
+
+	public static Action<Form> Reply(DialogResult r)
+	{
+		return f => f.DialogResult = r;
+	}
+
+	/// <summary>Types the text into frmCreateUpdate and clicks OK.</summary>
+	public static Action<Form> Type(string text)
+	{
+		return f => { Field<TextBox>(f, "tbName").Text = text; Field<MenuItem>(f, "miOK").PerformClick(); };
 	}
 
 	public static string[] Names(ListView lv)

@@ -491,22 +491,23 @@ namespace WellaNo
 		}
 		/// <summary>
 		/// Works like GetFullIOPath, but the input has no ".\\" prefix. 8 is the length of
-		/// "INTERNAL", so "INTERNAL\\X" becomes ".\\X".
+		/// "INTERNAL", so "INTERNAL\\X" becomes ".\\X". Compared in upper case; the path keeps
+		/// the names' own case.
 		/// </summary>
 		public string GetFullIOPath2(string fp)
 		{
-			fp=fp.ToUpper();
+			string up=fp.ToUpper();
 			string str=fp;
-			if (fp.IndexOf("INTERNAL")==0)
+			if (up.IndexOf("INTERNAL")==0)
 			{
-				if (fp=="INTERNAL") str="."; else str="."+fp.Substring(8);
+				if (up=="INTERNAL") str="."; else str="."+fp.Substring(8);
 				return str;
 			}
 			else
 			{
 				foreach(string st in flashDrive)
 				{
-					if (fp.IndexOf(st)==0) return ".\\"+fp;
+					if (up.IndexOf(st)==0) return ".\\"+fp;
 				}
 				return str;
 			}
@@ -946,9 +947,8 @@ namespace WellaNo
 				{
 					try
 					{
-						// The file name is lower-cased before launching. Any failure is reported
-						// as an unknown format.
-						Process.Start(currentDirectory+"\\"+str.ToLower(),"");
+						// Any failure is reported as an unknown format.
+						Process.Start(currentDirectory+"\\"+str,"");
 					}
 					catch
 					{

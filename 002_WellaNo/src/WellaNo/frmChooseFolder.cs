@@ -58,7 +58,7 @@ namespace WellaNo
                 if (directories.Length != 0)
                 {
                     for (short i = 0; i < directories.Length; i++)
-                        directories[i] = directories[i].Remove(0, directories[i].LastIndexOf(@"\") + 1);
+                        directories[i] = Path.GetFileName(directories[i]);
                     directories=comm.Filter_Dirs(directories, path);
                     //Sort the directories using our IComparer
                     nc = new NumericComparer();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 using LorroNix;
 
@@ -18,6 +19,32 @@ namespace WellaNo
 		private System.Windows.Forms.ListView lvUpper;
 		private System.Windows.Forms.ListView lvLower;
 		private System.Windows.Forms.ImageList imageList;
+		private System.Windows.Forms.MainMenu mainMenu;
+		private System.Windows.Forms.MenuItem miFile;
+		private System.Windows.Forms.MenuItem miNewFolder;
+		private System.Windows.Forms.MenuItem miCopy;
+		private System.Windows.Forms.MenuItem miCopyTo;
+		private System.Windows.Forms.MenuItem miRename;
+		private System.Windows.Forms.MenuItem miMove;
+		private System.Windows.Forms.MenuItem miMoveTo;
+		private System.Windows.Forms.MenuItem miDelete;
+		private System.Windows.Forms.MenuItem miDetails;
+		private System.Windows.Forms.MenuItem miSeparator1;
+		private System.Windows.Forms.MenuItem miCreateShortcut;
+		private System.Windows.Forms.MenuItem miSelection;
+		private System.Windows.Forms.MenuItem miSingleSelection;
+		private System.Windows.Forms.MenuItem miMaskSelection;
+		private System.Windows.Forms.MenuItem miMaskDeselection;
+		private System.Windows.Forms.MenuItem miCompareFolders;
+		private System.Windows.Forms.MenuItem miView;
+		private System.Windows.Forms.MenuItem miChooseFolder;
+		private System.Windows.Forms.MenuItem miMakeSameAddress;
+		private System.Windows.Forms.MenuItem miSeparator2;
+		private System.Windows.Forms.MenuItem miTab;
+		private System.Windows.Forms.MenuItem miListDetails;
+		private System.Windows.Forms.MenuItem miOneTwoWindows;
+		private System.Windows.Forms.MenuItem miContextMenu;
+		private System.Windows.Forms.ContextMenu contextMenu;
 		private System.ComponentModel.IContainer components = null;
 
 		private Commander comm;
@@ -43,6 +70,9 @@ namespace WellaNo
 				lv.Columns.Add(new ColHeader("Date", 120, HorizontalAlignment.Left, true));
 				lv.Columns.Add(new ColHeader("Attributes", 160, HorizontalAlignment.Left, true));
 			}
+			// The context menu offers the operations of the main menu.
+			foreach (MenuItem mi in mainMenu.MenuItems)
+				contextMenu.MenuItems.Add(mi.CloneMenu());
 			string address;
 			comm.InitView(out address, lvUpper, true);
 			atbUpper.InitAddressLine(address);
@@ -77,6 +107,16 @@ namespace WellaNo
 		{
 			AddressTextBox atb = (sender == lvUpper) ? atbUpper : atbLower;
 			if (atb.Open) atb.ResetAddressOpen();
+		}
+
+		/// <summary>
+		/// A press of the right button (the device's tap and hold) selects the item under it, for
+		/// the context menu it opens.
+		/// </summary>
+		private void lv_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			ListViewItem item = ((ListView)sender).GetItemAt(e.X, e.Y);
+			if (e.Button == MouseButtons.Right && item != null) item.Selected = true;
 		}
 
 		private void lv_ColumnClick(object sender, System.Windows.Forms.ColumnClickEventArgs e)
@@ -151,6 +191,292 @@ namespace WellaNo
 			sc.RefreshView(sender, e);
 		}
 
+		#region Operations
+
+		private ListView ActiveList
+		{
+			get { return activeLeft ? lvUpper : lvLower; }
+		}
+
+		private ListView OtherList
+		{
+			get { return activeLeft ? lvLower : lvUpper; }
+		}
+
+		/// <summary>
+		/// True when the panel shows the device list rather than a folder.
+		/// </summary>
+		private bool AtDeviceList(bool left)
+		{
+			return comm.GetFullDiscRoot(left) == comm.DeviceName;
+		}
+
+		/// <summary>
+		/// The names of the active list's checked items or, when none is checked, of its selected
+		/// item; ".." is never one of them.
+		/// </summary>
+		private ArrayList Objects()
+		{
+			ArrayList objects = new ArrayList();
+			foreach (ListViewItem item in ActiveList.Items)
+				if (item.Checked && (string)item.Tag != "..") objects.Add(item.Tag);
+			if (objects.Count == 0 && comm.GetObjectSelection(ActiveList))
+				objects.Add(ActiveList.Items[ActiveList.SelectedIndices[0]].Tag);
+			return objects;
+		}
+
+		private void RefreshPanels()
+		{
+			comm.RefreshRoot(lvUpper, true);
+			comm.RefreshRoot(lvLower, false);
+		}
+
+		private void ShowAddress(bool left, string address)
+		{
+			(left ? atbUpper : atbLower).InitAddressLine(address);
+		}
+
+		/// <summary>
+		/// Asks for one line of text; null when the user cancels.
+		/// </summary>
+		private string AskText(string title, string caption, string text)
+		{
+			frmCreateUpdate frm = new frmCreateUpdate();
+			frm.dlgTitle = title;
+			frm.lCaption = caption;
+			frm.FolderName = text;
+			frm.createUpdate = true;
+			string result = (frm.ShowDialog() == DialogResult.OK) ? frm.FolderName : null;
+			frm.Dispose();
+			return result;
+		}
+
+		/// <summary>
+		/// Lets the user pick a folder, starting from the active panel's; gives its path, or null
+		/// when the user cancels.
+		/// </summary>
+		private string ChooseFolder()
+		{
+			frmChooseFolder frm = new frmChooseFolder();
+			frm.comm = comm;
+			frm.Address = AtDeviceList(activeLeft) ? comm.DeviceName : comm.GetFullRoot(activeLeft);
+			string result = (frm.ShowDialog() == DialogResult.OK) ? frm.Address : null;
+			frm.Dispose();
+			return result;
+		}
+
+		/// <summary>
+		/// Copies or moves the objects of the active panel into dest, a display path.
+		/// </summary>
+		private void CopyOrMove(bool move, string dest)
+		{
+			ArrayList objects = Objects();
+			if (objects.Count == 0) return;
+			bool done;
+			if (move)
+			{
+				if (objects.Count == 1) done = comm.MoveObject(activeLeft, dest, (string)objects[0]);
+				else done = comm.MoveSeveralObject(activeLeft, dest, objects);
+			}
+			else
+			{
+				if (objects.Count == 1) done = comm.CopyObject(activeLeft, dest, (string)objects[0]);
+				else done = comm.CopySeveralObject(activeLeft, dest, objects);
+			}
+			if (done) RefreshPanels();
+		}
+
+		private void miNewFolder_Click(object sender, System.EventArgs e)
+		{
+			if (AtDeviceList(activeLeft)) return;
+			string name = AskText("New folder", "Enter the folder's name", "New folder");
+			if (name != null && comm.CreateNewFolder(activeLeft, name)) RefreshPanels();
+		}
+
+		private void miRename_Click(object sender, System.EventArgs e)
+		{
+			ArrayList objects = Objects();
+			if (AtDeviceList(activeLeft) || objects.Count == 0) return;
+			string name = AskText("Rename", "Enter the new name", (string)objects[0]);
+			if (name == null || name == (string)objects[0]) return;
+			if (comm.RenameFolder(activeLeft, (string)objects[0], name)) RefreshPanels();
+		}
+
+		/// <summary>
+		/// One item asks for itself; several are confirmed once, with their count and total size.
+		/// </summary>
+		private void miDelete_Click(object sender, System.EventArgs e)
+		{
+			ArrayList objects = Objects();
+			if (AtDeviceList(activeLeft) || objects.Count == 0) return;
+			if (objects.Count == 1)
+			{
+				if (!comm.DeleteObject(activeLeft, (string)objects[0])) return;
+			}
+			else
+			{
+				ArrayList paths = new ArrayList();
+				foreach (string name in objects)
+					paths.Add(comm.GetFullDiscRoot(activeLeft) + "\\" + name);
+				if (MessageBox.Show("Do you really want to delete " + objects.Count.ToString() + " objects (" + comm.GetSize(comm.GetObjectsSize(paths)) + ")?", "Attention", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No) return;
+				foreach (string name in objects)
+					comm.DeleteObjectNonMessages(activeLeft, name);
+			}
+			RefreshPanels();
+		}
+
+		private void miCopy_Click(object sender, System.EventArgs e)
+		{
+			if (AtDeviceList(activeLeft) || AtDeviceList(!activeLeft)) return;
+			CopyOrMove(false, comm.GetFullRoot(!activeLeft));
+		}
+
+		private void miMove_Click(object sender, System.EventArgs e)
+		{
+			if (AtDeviceList(activeLeft) || AtDeviceList(!activeLeft)) return;
+			CopyOrMove(true, comm.GetFullRoot(!activeLeft));
+		}
+
+		private void miCopyTo_Click(object sender, System.EventArgs e)
+		{
+			if (AtDeviceList(activeLeft) || Objects().Count == 0) return;
+			string path = ChooseFolder();
+			if (path != null) CopyOrMove(false, comm.GetFullRoot(path));
+		}
+
+		private void miMoveTo_Click(object sender, System.EventArgs e)
+		{
+			if (AtDeviceList(activeLeft) || Objects().Count == 0) return;
+			string path = ChooseFolder();
+			if (path != null) CopyOrMove(true, comm.GetFullRoot(path));
+		}
+
+		/// <summary>
+		/// An item's properties, or at the device list the free space of INTERNAL or a card.
+		/// </summary>
+		private void miDetails_Click(object sender, System.EventArgs e)
+		{
+			if (!comm.GetObjectSelection(ActiveList)) return;
+			if (comm.ModifingAttributes(ActiveList, activeLeft)) RefreshPanels();
+		}
+
+		private void miChooseFolder_Click(object sender, System.EventArgs e)
+		{
+			string path = ChooseFolder();
+			if (path == null) return;
+			string address;
+			comm.ChooseDirectoryByAddress(out address, path, ActiveList, activeLeft);
+			ShowAddress(activeLeft, address);
+		}
+
+		/// <summary>
+		/// The other panel goes to the active panel's folder.
+		/// </summary>
+		private void miMakeSameAddress_Click(object sender, System.EventArgs e)
+		{
+			string address;
+			if (AtDeviceList(activeLeft)) comm.InitView(out address, OtherList, !activeLeft);
+			else comm.ChooseDirectoryByAddress(out address, comm.GetFullDiscRoot(activeLeft), OtherList, !activeLeft);
+			ShowAddress(!activeLeft, address);
+		}
+
+		private void miSingleSelection_Click(object sender, System.EventArgs e)
+		{
+			ListView lv = ActiveList;
+			if (AtDeviceList(activeLeft) || !comm.GetObjectSelection(lv)) return;
+			ListViewItem item = lv.Items[lv.SelectedIndices[0]];
+			item.Checked = !item.Checked;
+			item.BackColor = item.Checked ? Color.Yellow : lv.BackColor;
+		}
+
+		private void SelectByMask(bool select)
+		{
+			if (AtDeviceList(activeLeft)) return;
+			string mask = AskText(select ? "Mask selection" : "Mask deselection", "Enter the mask", "*.*");
+			if (mask != null) comm.ObjectsSelection(mask, ActiveList, activeLeft, select);
+		}
+
+		private void miMaskSelection_Click(object sender, System.EventArgs e)
+		{
+			SelectByMask(true);
+		}
+
+		private void miMaskDeselection_Click(object sender, System.EventArgs e)
+		{
+			SelectByMask(false);
+		}
+
+		private void miCompareFolders_Click(object sender, System.EventArgs e)
+		{
+			if (AtDeviceList(true) || AtDeviceList(false)) return;
+			comm.CompareFolders(lvUpper, lvLower);
+		}
+
+		/// <summary>
+		/// A Windows CE shortcut to each object in the other panel's folder: the length of the
+		/// quoted target, '#', then the quoted target, the object's path on the device (its path
+		/// here without the leading ".").
+		/// </summary>
+		private void miCreateShortcut_Click(object sender, System.EventArgs e)
+		{
+			ArrayList objects = Objects();
+			if (AtDeviceList(activeLeft) || AtDeviceList(!activeLeft) || objects.Count == 0) return;
+			try
+			{
+				foreach (string name in objects)
+				{
+					string target = "\"" + (comm.GetFullDiscRoot(activeLeft) + "\\" + name).Substring(1) + "\"";
+					StreamWriter sw = new StreamWriter(comm.GetFullDiscRoot(!activeLeft) + "\\" + name + ".lnk", false);
+					sw.Write(target.Length.ToString() + "#" + target);
+					sw.Close();
+				}
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show("The process failed:" + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+			}
+			RefreshPanels();
+		}
+
+		private void miTab_Click(object sender, System.EventArgs e)
+		{
+			OtherList.Focus();
+			activeLeft = !activeLeft;
+		}
+
+		private void miListDetails_Click(object sender, System.EventArgs e)
+		{
+			ListView lv = ActiveList;
+			lv.View = (lv.View == View.List) ? View.Details : View.List;
+			// The items are made again, with the columns' values for Details.
+			string address;
+			if (AtDeviceList(activeLeft)) comm.InitView(out address, lv, activeLeft);
+			else comm.RefreshRoot(lv, activeLeft);
+		}
+
+		private void miOneTwoWindows_Click(object sender, System.EventArgs e)
+		{
+			sc.OneWindow = !sc.OneWindow;
+			sc.RefreshView(sender, e);
+			// Only the upper panel shows in one window.
+			if (sc.OneWindow) activeLeft = true;
+		}
+
+		private void miContextMenu_Click(object sender, System.EventArgs e)
+		{
+			ListView lv = ActiveList;
+			Point p = new Point(0, 0);
+			if (lv.SelectedIndices.Count > 0) p = lv.GetItemRect(lv.SelectedIndices[0]).Location;
+			contextMenu.Show(lv, p);
+		}
+
+		private void contextMenu_Popup(object sender, System.EventArgs e)
+		{
+			activeLeft = (contextMenu.SourceControl == lvUpper);
+		}
+
+		#endregion
+
 		#region Windows Form Designer generated code
 
 		protected override void Dispose( bool disposing )
@@ -174,6 +500,32 @@ namespace WellaNo
 			this.lvUpper = new System.Windows.Forms.ListView();
 			this.lvLower = new System.Windows.Forms.ListView();
 			this.imageList = new System.Windows.Forms.ImageList();
+			this.mainMenu = new System.Windows.Forms.MainMenu();
+			this.miFile = new System.Windows.Forms.MenuItem();
+			this.miNewFolder = new System.Windows.Forms.MenuItem();
+			this.miCopy = new System.Windows.Forms.MenuItem();
+			this.miCopyTo = new System.Windows.Forms.MenuItem();
+			this.miRename = new System.Windows.Forms.MenuItem();
+			this.miMove = new System.Windows.Forms.MenuItem();
+			this.miMoveTo = new System.Windows.Forms.MenuItem();
+			this.miDelete = new System.Windows.Forms.MenuItem();
+			this.miDetails = new System.Windows.Forms.MenuItem();
+			this.miSeparator1 = new System.Windows.Forms.MenuItem();
+			this.miCreateShortcut = new System.Windows.Forms.MenuItem();
+			this.miSelection = new System.Windows.Forms.MenuItem();
+			this.miSingleSelection = new System.Windows.Forms.MenuItem();
+			this.miMaskSelection = new System.Windows.Forms.MenuItem();
+			this.miMaskDeselection = new System.Windows.Forms.MenuItem();
+			this.miCompareFolders = new System.Windows.Forms.MenuItem();
+			this.miView = new System.Windows.Forms.MenuItem();
+			this.miChooseFolder = new System.Windows.Forms.MenuItem();
+			this.miMakeSameAddress = new System.Windows.Forms.MenuItem();
+			this.miSeparator2 = new System.Windows.Forms.MenuItem();
+			this.miTab = new System.Windows.Forms.MenuItem();
+			this.miListDetails = new System.Windows.Forms.MenuItem();
+			this.miOneTwoWindows = new System.Windows.Forms.MenuItem();
+			this.miContextMenu = new System.Windows.Forms.MenuItem();
+			this.contextMenu = new System.Windows.Forms.ContextMenu();
 			this.SuspendLayout();
 			// 
 			// sc
@@ -203,6 +555,7 @@ namespace WellaNo
 			// lvUpper
 			// 
 			this.lvUpper.Activation = System.Windows.Forms.ItemActivation.OneClick;
+			this.lvUpper.ContextMenu = this.contextMenu;
 			this.lvUpper.BackColor = System.Drawing.Color.FromArgb(192, 255, 192);
 			this.lvUpper.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.lvUpper.ForeColor = System.Drawing.Color.Black;
@@ -213,11 +566,13 @@ namespace WellaNo
 			this.lvUpper.ItemActivate += new System.EventHandler(this.lv_ItemActivate);
 			this.lvUpper.GotFocus += new System.EventHandler(this.lv_GotFocus);
 			this.lvUpper.Click += new System.EventHandler(this.lv_Click);
+			this.lvUpper.MouseDown += new System.Windows.Forms.MouseEventHandler(this.lv_MouseDown);
 			this.lvUpper.ColumnClick += new System.Windows.Forms.ColumnClickEventHandler(this.lv_ColumnClick);
 			// 
 			// lvLower
 			// 
 			this.lvLower.Activation = System.Windows.Forms.ItemActivation.OneClick;
+			this.lvLower.ContextMenu = this.contextMenu;
 			this.lvLower.BackColor = System.Drawing.Color.FromArgb(192, 255, 192);
 			this.lvLower.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.lvLower.ForeColor = System.Drawing.Color.Black;
@@ -228,6 +583,7 @@ namespace WellaNo
 			this.lvLower.ItemActivate += new System.EventHandler(this.lv_ItemActivate);
 			this.lvLower.GotFocus += new System.EventHandler(this.lv_GotFocus);
 			this.lvLower.Click += new System.EventHandler(this.lv_Click);
+			this.lvLower.MouseDown += new System.Windows.Forms.MouseEventHandler(this.lv_MouseDown);
 			this.lvLower.ColumnClick += new System.Windows.Forms.ColumnClickEventHandler(this.lv_ColumnClick);
 			// 
 			// imageList
@@ -238,6 +594,152 @@ namespace WellaNo
 			this.imageList.Images.Add(((System.Drawing.Icon)(resources.GetObject("resource1"))));
 			this.imageList.Images.Add(((System.Drawing.Icon)(resources.GetObject("resource2"))));
 			// 
+			// mainMenu
+			// 
+			this.mainMenu.MenuItems.Add(this.miFile);
+			this.mainMenu.MenuItems.Add(this.miSelection);
+			this.mainMenu.MenuItems.Add(this.miView);
+			// 
+			// miFile
+			// 
+			this.miFile.MenuItems.Add(this.miNewFolder);
+			this.miFile.MenuItems.Add(this.miCopy);
+			this.miFile.MenuItems.Add(this.miCopyTo);
+			this.miFile.MenuItems.Add(this.miRename);
+			this.miFile.MenuItems.Add(this.miMove);
+			this.miFile.MenuItems.Add(this.miMoveTo);
+			this.miFile.MenuItems.Add(this.miDelete);
+			this.miFile.MenuItems.Add(this.miDetails);
+			this.miFile.MenuItems.Add(this.miSeparator1);
+			this.miFile.MenuItems.Add(this.miCreateShortcut);
+			this.miFile.Text = "File";
+			// 
+			// miNewFolder
+			// 
+			this.miNewFolder.Text = "New folder";
+			this.miNewFolder.Click += new System.EventHandler(this.miNewFolder_Click);
+			// 
+			// miCopy
+			// 
+			this.miCopy.Text = "Copy";
+			this.miCopy.Click += new System.EventHandler(this.miCopy_Click);
+			// 
+			// miCopyTo
+			// 
+			this.miCopyTo.Text = "Copy To";
+			this.miCopyTo.Click += new System.EventHandler(this.miCopyTo_Click);
+			// 
+			// miRename
+			// 
+			this.miRename.Text = "Rename";
+			this.miRename.Click += new System.EventHandler(this.miRename_Click);
+			// 
+			// miMove
+			// 
+			this.miMove.Text = "Move";
+			this.miMove.Click += new System.EventHandler(this.miMove_Click);
+			// 
+			// miMoveTo
+			// 
+			this.miMoveTo.Text = "Move To";
+			this.miMoveTo.Click += new System.EventHandler(this.miMoveTo_Click);
+			// 
+			// miDelete
+			// 
+			this.miDelete.Text = "Delete";
+			this.miDelete.Click += new System.EventHandler(this.miDelete_Click);
+			// 
+			// miDetails
+			// 
+			this.miDetails.Text = "Details";
+			this.miDetails.Click += new System.EventHandler(this.miDetails_Click);
+			// 
+			// miSeparator1
+			// 
+			this.miSeparator1.Text = "-";
+			// 
+			// miCreateShortcut
+			// 
+			this.miCreateShortcut.Text = "Create shortcut";
+			this.miCreateShortcut.Click += new System.EventHandler(this.miCreateShortcut_Click);
+			// 
+			// miSelection
+			// 
+			this.miSelection.MenuItems.Add(this.miSingleSelection);
+			this.miSelection.MenuItems.Add(this.miMaskSelection);
+			this.miSelection.MenuItems.Add(this.miMaskDeselection);
+			this.miSelection.MenuItems.Add(this.miCompareFolders);
+			this.miSelection.Text = "Selection";
+			// 
+			// miSingleSelection
+			// 
+			this.miSingleSelection.Text = "Single selection";
+			this.miSingleSelection.Click += new System.EventHandler(this.miSingleSelection_Click);
+			// 
+			// miMaskSelection
+			// 
+			this.miMaskSelection.Text = "Mask selection";
+			this.miMaskSelection.Click += new System.EventHandler(this.miMaskSelection_Click);
+			// 
+			// miMaskDeselection
+			// 
+			this.miMaskDeselection.Text = "Mask deselection";
+			this.miMaskDeselection.Click += new System.EventHandler(this.miMaskDeselection_Click);
+			// 
+			// miCompareFolders
+			// 
+			this.miCompareFolders.Text = "Compare folders";
+			this.miCompareFolders.Click += new System.EventHandler(this.miCompareFolders_Click);
+			// 
+			// miView
+			// 
+			this.miView.MenuItems.Add(this.miChooseFolder);
+			this.miView.MenuItems.Add(this.miMakeSameAddress);
+			this.miView.MenuItems.Add(this.miSeparator2);
+			this.miView.MenuItems.Add(this.miTab);
+			this.miView.MenuItems.Add(this.miListDetails);
+			this.miView.MenuItems.Add(this.miOneTwoWindows);
+			this.miView.MenuItems.Add(this.miContextMenu);
+			this.miView.Text = "View";
+			// 
+			// miChooseFolder
+			// 
+			this.miChooseFolder.Text = "Choose folder";
+			this.miChooseFolder.Click += new System.EventHandler(this.miChooseFolder_Click);
+			// 
+			// miMakeSameAddress
+			// 
+			this.miMakeSameAddress.Text = "Make same address";
+			this.miMakeSameAddress.Click += new System.EventHandler(this.miMakeSameAddress_Click);
+			// 
+			// miSeparator2
+			// 
+			this.miSeparator2.Text = "-";
+			// 
+			// miTab
+			// 
+			this.miTab.Text = "Tab";
+			this.miTab.Click += new System.EventHandler(this.miTab_Click);
+			// 
+			// miListDetails
+			// 
+			this.miListDetails.Text = "List / Details";
+			this.miListDetails.Click += new System.EventHandler(this.miListDetails_Click);
+			// 
+			// miOneTwoWindows
+			// 
+			this.miOneTwoWindows.Text = "One / Two windows";
+			this.miOneTwoWindows.Click += new System.EventHandler(this.miOneTwoWindows_Click);
+			// 
+			// miContextMenu
+			// 
+			this.miContextMenu.Text = "Context menu";
+			this.miContextMenu.Click += new System.EventHandler(this.miContextMenu_Click);
+			// 
+			// contextMenu
+			// 
+			this.contextMenu.Popup += new System.EventHandler(this.contextMenu_Popup);
+			// 
 			// frmMain
 			// 
 			this.AutoScaleDimensions = new System.Drawing.SizeF(192F, 192F);
@@ -245,6 +747,7 @@ namespace WellaNo
 			this.BackColor = System.Drawing.Color.DarkSeaGreen;
 			this.ClientSize = new System.Drawing.Size(480, 536);
 			this.Controls.Add(this.sc);
+			this.Menu = this.mainMenu;
 			this.Location = new System.Drawing.Point(0, 52);
 			this.Name = "frmMain";
 			this.Text = "WellaNo";

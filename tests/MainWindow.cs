@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using LorroNix;
+using WellaNo;
+
+/// <summary>
+/// A test of the main window, as the user drives it, on a device that the test makes.
+/// </summary>
+public abstract class MainWindow : IDisposable
+{
+	protected frmMain form;
+	protected ListView upper, lower;
+	protected AddressTextBox upperAddress, lowerAddress;
+
+	protected void Start(params string[] entries)
+	{
+		TestEnv.NewDevice(entries);
+		form = new frmMain();
+		form.Show();
+		upper = TestEnv.Field<ListView>(form, "lvUpper");
+		lower = TestEnv.Field<ListView>(form, "lvLower");
+		upperAddress = TestEnv.Field<AddressTextBox>(form, "atbUpper");
+		lowerAddress = TestEnv.Field<AddressTextBox>(form, "atbLower");
+	}
+
+	public void Dispose()
+	{
+		TestEnv.StopAnswering();
+		form.Dispose();
+	}
+
+	/// <summary>Gives the list the focus and selects the named item.</summary>
+	protected void Select(ListView lv, string name)
+	{
+		TestEnv.Raise(lv, "OnGotFocus", EventArgs.Empty);
+		foreach (ListViewItem item in lv.Items) item.Selected = item.Text == name;
+	}
+
+	/// <summary>Opens the named items, one after the other, in the list.</summary>
+	protected void Open(ListView lv, params string[] names)
+	{
+		foreach (string name in names)
+		{
+			Select(lv, name);
+			TestEnv.Raise(lv, "OnItemActivate", EventArgs.Empty);
+		}
+	}
+
+	protected void Menu(string item)
+	{
+		TestEnv.Field<MenuItem>(form, item).PerformClick();
+	}
+}
