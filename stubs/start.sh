@@ -2,7 +2,8 @@
 # Builds WellaNo and starts it as on the device. The stand-in device lives under $WELLANO_DEVICE
 # (default /tmp/wellano-device): root/ is the device's root folder and the program's working
 # folder, with one memory card, "STORAGE CARD", a symbolic link to card/; registry/ is a fresh
-# copy of the stand-in device registry (stubs/registry). Without a display it runs under xvfb-run.
+# copy of the stand-in device registry (stubs/registry), whose installed program, the stand-in
+# Viewer, is copied to root/Windows. Without a display it runs under xvfb-run.
 set -e
 top=$(cd "$(dirname "$0")/.." && pwd)
 dev=${WELLANO_DEVICE:-/tmp/wellano-device}
@@ -12,9 +13,10 @@ if [ ! -d "$dev/root" ]; then
   echo "WellaNo" > "$dev/root/My Documents/readme.txt"
   ln -s "$dev/card" "$dev/root/STORAGE CARD"
 fi
+mkdir -p "$dev/root/Windows"
+cp "$top/stubs/Viewer/bin/Debug/net48/Viewer.exe" "$dev/root/Windows/"
 rm -rf "$dev/registry"
-mkdir -p "$dev/registry"
-if [ -d "$top/stubs/registry" ]; then cp -r "$top/stubs/registry/." "$dev/registry/"; fi
+cp -r "$top/stubs/registry" "$dev/registry"
 cd "$dev/root"
 export MONO_IOMAP=all MONO_REGISTRY_PATH="$dev/registry"
 exe="$top/002_WellaNo/bin/Debug/net48/WellaNo.exe"

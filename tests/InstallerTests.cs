@@ -58,7 +58,9 @@ public class InstallerTests
 	[Fact]
 	public void InstallWithoutActiveSyncStopsWithItsMessage()
 	{
-		// Mono's installutil calls OnBeforeInstall by reflection and hides the reason; this is that call.
+		// Mono's installutil calls OnBeforeInstall by reflection and hides the reason; this is that
+		// call, with the tests' registry, which has no ActiveSync.
+		Assert.NotNull(TestEnv.Registry);
 		var installer = new InstallerDll.mainInstaller();
 		MethodInfo before = typeof(System.Configuration.Install.Installer).GetMethod("OnBeforeInstall", BindingFlags.NonPublic | BindingFlags.Instance);
 		var e = Assert.Throws<TargetInvocationException>(() => before.Invoke(installer, new object[] { new Hashtable() }));

@@ -12,6 +12,14 @@ using Xunit;
 static class TestEnv
 {
 	public static readonly string Root = FindRoot();
+	/// <summary>This run's copy of the stand-in device registry, which Mono's Registry reads.</summary>
+	public static readonly string Registry = Path.Combine(NewFolder(), "registry");
+
+	static TestEnv()
+	{
+		Run("cp", "-r \"" + Path.Combine(Root, "stubs", "registry") + "\" " + Registry, Root);
+		Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Registry);
+	}
 
 	static string FindRoot()
 	{
@@ -69,6 +77,8 @@ static class TestEnv
 	}
 
 	static Timer answering;
+	/// <summary>Every dialog answered so far: a dialog that is still open under a nested one is not answered again.</summary>
+	static readonly HashSet<Form> answered = new HashSet<Form>();
 	/// <summary>The texts of the message boxes answered since the last Answer.</summary>
 	public static List<string> Messages = new List<string>();
 
@@ -80,7 +90,6 @@ static class TestEnv
 	{
 		StopAnswering();
 		Messages = new List<string>();
-		var answered = new HashSet<Form>();
 		int next = 0;
 		answering = new Timer { Interval = 50 };
 		answering.Tick += (s, e) =>

@@ -239,9 +239,9 @@ namespace WellaNo
 			{
 				for(i=0;i<files.Length;i++)
 				{
-					// Keep only the file name after the last backslash. EnhancedFilter and the
-					// loop below rebuild the full path from dirName.
-					files[i] = files[i].Remove(0,files[i].LastIndexOf("\\")+1);
+					// Keep only the file name. EnhancedFilter and the loop below rebuild the full
+					// path from dirName.
+					files[i] = Path.GetFileName(files[i]);
 				}
 				if(cbSize.Checked || cbTime.Checked || cbAttributes.Checked)
 					files = EnhancedFilter(dirName,files);
@@ -279,6 +279,9 @@ namespace WellaNo
 			
 			bool def, important;
             files = Directory.GetDirectories(dirName);
+			// Each subfolder's path is joined to dirName, as the file paths are.
+			for(i=0;i<files.Length;i++)
+				files[i] = dirName+"\\"+Path.GetFileName(files[i]);
 			files = com.Filter_Dirs(files,dirName);
 			numComp = new NumericComparer();
 			Array.Sort(files,numComp);

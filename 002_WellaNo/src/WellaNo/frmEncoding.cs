@@ -319,6 +319,7 @@ namespace WellaNo
             this.Name = "frmEncoding";
             this.Resize += new System.EventHandler(this.frmEncoding_Resize);
             this.Load += new System.EventHandler(this.frmEncoding_Load);
+            this.Closing += new System.ComponentModel.CancelEventHandler(this.frmEncoding_Closing);
             this.tc.ResumeLayout(false);
             this.tpOption.ResumeLayout(false);
             this.tbResult.ResumeLayout(false);
@@ -351,8 +352,7 @@ namespace WellaNo
 		}
 
         /// <summary>
-        /// Maps whether any work ran to the dialog result. This handler is not attached in
-        /// InitializeComponent, and encoding is never set to true here.
+        /// Maps whether any work ran to the dialog result.
         /// </summary>
         private void frmEncoding_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
@@ -569,7 +569,7 @@ namespace WellaNo
 
                 // The output name is the source file name plus ".encr", written into DestFolder;
                 // DecryptFolder strips that suffix again, so the two must stay in step.
-                string destpath = DestFolder + "\\" + fi.FullName.Substring(fi.FullName.LastIndexOf(@"\") + 1) + ".encr";
+                string destpath = DestFolder + "\\" + fi.Name + ".encr";
 
                 b = encr.EncryptFile(fi.FullName, destpath);
                 if (b)
@@ -596,13 +596,13 @@ namespace WellaNo
                 if (b)
                 {
                     lvi.SubItems.Add("ok");
-                    lvi.SubItems.Add(fi.FullName.Substring(fi.FullName.LastIndexOf(@"\") + 1));
-                    lvi.SubItems.Add(fi.FullName.Substring(fi.FullName.LastIndexOf(@"\") + 1) + ".encr");
+                    lvi.SubItems.Add(fi.Name);
+                    lvi.SubItems.Add(fi.Name + ".encr");
                 }
                 else
                 {
                     lvi.SubItems.Add("err");
-                    lvi.SubItems.Add(fi.FullName.Substring(fi.FullName.LastIndexOf(@"\") + 1));
+                    lvi.SubItems.Add(fi.Name);
                     lvi.ForeColor = Color.Red;
                 }
 
@@ -628,7 +628,7 @@ namespace WellaNo
                 // pre-decrement inside the call, the first file in that subfolder gets this
                 // number.
                 current++;
-                EncryptFolder(item.FullName, DestFolder + @"\" + item.FullName.Substring(item.FullName.LastIndexOf(@"\") + 1));
+                EncryptFolder(item.FullName, DestFolder + @"\" + item.Name);
             }
         }
 
@@ -650,7 +650,7 @@ namespace WellaNo
             {
                 current++;
 
-                string tmpstr = fi.FullName.Substring(fi.FullName.LastIndexOf(@"\") + 1);
+                string tmpstr = fi.Name;
 
                 // LastIndexOf is used so a name such as "a.encr.encr" loses only the final suffix.
                 // The search pattern guarantees the suffix is present, so the index is never -1
@@ -673,13 +673,13 @@ namespace WellaNo
                 if (b)
                 {
                     lvi.SubItems.Add("ok");
-                    lvi.SubItems.Add(fi.FullName.Substring(fi.FullName.LastIndexOf(@"\") + 1));
+                    lvi.SubItems.Add(fi.Name);
                     lvi.SubItems.Add(System.IO.Path.GetFileNameWithoutExtension(fi.FullName));
                 }
                 else
                 {
                     lvi.SubItems.Add("err");
-                    lvi.SubItems.Add(fi.FullName.Substring(fi.FullName.LastIndexOf(@"\") + 1));
+                    lvi.SubItems.Add(fi.Name);
                     lvi.ForeColor = Color.Red;
                 }
 
@@ -697,7 +697,7 @@ namespace WellaNo
             foreach (System.IO.DirectoryInfo item in diar)
             {
                 current++;
-                DecryptFolder(item.FullName, DestFolder + @"\" + item.FullName.Substring(item.FullName.LastIndexOf(@"\") + 1));
+                DecryptFolder(item.FullName, DestFolder + @"\" + item.Name);
             }
         }
 
@@ -796,7 +796,7 @@ namespace WellaNo
 
                     if (fi.Exists)
                     {
-                        DestNewFileName = comm.GetFullIOPath2(tbDestFolder.Text) + @"\" + fi.FullName.Substring(fi.FullName.LastIndexOf(@"\") + 1) + ".encr";
+                        DestNewFileName = comm.GetFullIOPath2(tbDestFolder.Text) + @"\" + fi.Name + ".encr";
 
                         bool b = encr.EncryptFile(fi.FullName, DestNewFileName);
 
@@ -816,13 +816,13 @@ namespace WellaNo
                         if (b)
                         {
                             lvi.SubItems.Add("ok");
-                            lvi.SubItems.Add(fi.FullName.Substring(fi.FullName.LastIndexOf(@"\") + 1));
-                            lvi.SubItems.Add(fi.FullName.Substring(fi.FullName.LastIndexOf(@"\") + 1) + ".encr");
+                            lvi.SubItems.Add(fi.Name);
+                            lvi.SubItems.Add(fi.Name + ".encr");
                         }
                         else
                         {
                             lvi.SubItems.Add("err");
-                            lvi.SubItems.Add(fi.FullName.Substring(fi.FullName.LastIndexOf(@"\") + 1));
+                            lvi.SubItems.Add(fi.Name);
                             lvi.ForeColor = Color.Red;
                         }
 
@@ -838,7 +838,7 @@ namespace WellaNo
                     }
                     else if (di.Exists)
                     {
-                        EncryptFolder(di.FullName, comm.GetFullIOPath2(tbDestFolder.Text) + @"\" + di.FullName.Substring(di.FullName.LastIndexOf(@"\") + 1));
+                        EncryptFolder(di.FullName, comm.GetFullIOPath2(tbDestFolder.Text) + @"\" + di.Name);
                     }
                 }
                 #endregion
@@ -863,7 +863,7 @@ namespace WellaNo
                             alItems.Add("This is not the encrypted file");
                             lvi = new System.Windows.Forms.ListViewItem(current.ToString());
                             lvi.SubItems.Add("err");
-                            lvi.SubItems.Add(fi.FullName.Substring(fi.FullName.LastIndexOf(@"\") + 1));
+                            lvi.SubItems.Add(fi.Name);
                             lvi.ForeColor = Color.Red;
                             lvi.BackColor = (current % 2) == 1 ? Color.LightGoldenrodYellow : Color.Beige;
                             lvResult.Items.Add(lvi);
@@ -876,7 +876,7 @@ namespace WellaNo
                         }
                         else
                         {
-                            rajb_false = fi.FullName.Substring(fi.FullName.LastIndexOf(@"\") + 1);
+                            rajb_false = fi.Name;
                             DestNewFileName = comm.GetFullIOPath2(tbDestFolder.Text) + @"\" + rajb_false.Substring(0, rajb_false.LastIndexOf(".encr"));
 
                             bool b = encr.DecryptFile(fi.FullName, DestNewFileName);
@@ -895,13 +895,13 @@ namespace WellaNo
                             if (b)
                             {
                                 lvi.SubItems.Add("ok");
-                                lvi.SubItems.Add(fi.FullName.Substring(fi.FullName.LastIndexOf(@"\") + 1));
+                                lvi.SubItems.Add(fi.Name);
                                 lvi.SubItems.Add(System.IO.Path.GetFileNameWithoutExtension(fi.FullName));
                             }
                             else
                             {
                                 lvi.SubItems.Add("err");
-                                lvi.SubItems.Add(fi.FullName.Substring(fi.FullName.LastIndexOf(@"\") + 1));
+                                lvi.SubItems.Add(fi.Name);
                                 lvi.ForeColor = Color.Red;
                             }
 
@@ -916,7 +916,7 @@ namespace WellaNo
                     }
                     else if (di.Exists)
                     {
-                        DecryptFolder(di.FullName, comm.GetFullIOPath2(tbDestFolder.Text) + @"\" + di.FullName.Substring(di.FullName.LastIndexOf(@"\") + 1));
+                        DecryptFolder(di.FullName, comm.GetFullIOPath2(tbDestFolder.Text) + @"\" + di.Name);
                     }
                 }
 
@@ -927,6 +927,8 @@ namespace WellaNo
             prbProcess.Value = 100;
             lProcents.Text = prbProcess.Value.ToString() + "%";
             lProcents.Refresh();
+            if (count > 0)
+                encoding = true;
 
             Cursor.Current = Cursors.Default;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
@@ -44,6 +45,16 @@ namespace WellaNo
 		private System.Windows.Forms.MenuItem miListDetails;
 		private System.Windows.Forms.MenuItem miOneTwoWindows;
 		private System.Windows.Forms.MenuItem miContextMenu;
+		private System.Windows.Forms.MenuItem miTools;
+		private System.Windows.Forms.MenuItem miSearchFiles;
+		private System.Windows.Forms.MenuItem miRenameFiles;
+		private System.Windows.Forms.MenuItem miEncryption;
+		private System.Windows.Forms.MenuItem miDecryption;
+		private System.Windows.Forms.MenuItem miSeparator3;
+		private System.Windows.Forms.MenuItem miCreateNewFile;
+		private System.Windows.Forms.MenuItem miEditFile;
+		private System.Windows.Forms.MenuItem miViewFile;
+		private System.Windows.Forms.MenuItem miOpenWith;
 		private System.Windows.Forms.ContextMenu contextMenu;
 		private System.ComponentModel.IContainer components = null;
 
@@ -475,6 +486,110 @@ namespace WellaNo
 			activeLeft = (contextMenu.SourceControl == lvUpper);
 		}
 
+		private void miSearchFiles_Click(object sender, System.EventArgs e)
+		{
+			frmSearch frm = new frmSearch();
+			frm.com = comm;
+			// At the device list this is the device name, and the search runs everywhere.
+			frm.root = comm.GetFullDiscRoot(activeLeft);
+			if (frm.ShowDialog() == DialogResult.OK)
+			{
+				string address;
+				comm.ChooseDirectoryByAddress(out address, frm.root, ActiveList, activeLeft);
+				ShowAddress(activeLeft, address);
+			}
+			frm.Dispose();
+		}
+
+		private void miRenameFiles_Click(object sender, System.EventArgs e)
+		{
+			if (AtDeviceList(activeLeft)) return;
+			frmReplaceFileNames frm = new frmReplaceFileNames();
+			frm.com = comm;
+			frm.Address = comm.GetFullDiscRoot(activeLeft);
+			if (frm.ShowDialog() == DialogResult.OK) RefreshPanels();
+			frm.Dispose();
+		}
+
+		private void EncryptOrDecrypt(bool encryption)
+		{
+			ArrayList objects = Objects();
+			if (AtDeviceList(activeLeft) || objects.Count == 0) return;
+			frmEncoding frm = new frmEncoding();
+			frm.comm = comm;
+			frm.encryption = encryption;
+			frm.Address = comm.GetFullDiscRoot(activeLeft);
+			frm.alObjects = new ArrayList();
+			foreach (string name in objects)
+				frm.alObjects.Add(frm.Address + "\\" + name);
+			if (frm.ShowDialog() == DialogResult.OK) RefreshPanels();
+			frm.Dispose();
+		}
+
+		private void miEncryption_Click(object sender, System.EventArgs e)
+		{
+			EncryptOrDecrypt(true);
+		}
+
+		private void miDecryption_Click(object sender, System.EventArgs e)
+		{
+			EncryptOrDecrypt(false);
+		}
+
+		/// <summary>
+		/// Opens the editor in the active panel's folder, on its item unless it creates a file.
+		/// </summary>
+		private void Edit(EditorTypes type)
+		{
+			ArrayList objects = Objects();
+			if (AtDeviceList(activeLeft) || (type != EditorTypes.CREATE && objects.Count == 0)) return;
+			frmFileEditor frm = new frmFileEditor();
+			frm.EditorType = type;
+			frm.FilePath = comm.GetFullDiscRoot(activeLeft);
+			frm.FileName = (type == EditorTypes.CREATE) ? "" : (string)objects[0];
+			frm.Caption = (type == EditorTypes.CREATE) ? "New file" : frm.FileName;
+			if (frm.ShowDialog() == DialogResult.OK) RefreshPanels();
+			frm.Dispose();
+		}
+
+		private void miCreateNewFile_Click(object sender, System.EventArgs e)
+		{
+			Edit(EditorTypes.CREATE);
+		}
+
+		private void miEditFile_Click(object sender, System.EventArgs e)
+		{
+			Edit(EditorTypes.EDIT);
+		}
+
+		private void miViewFile_Click(object sender, System.EventArgs e)
+		{
+			Edit(EditorTypes.VIEW);
+		}
+
+		/// <summary>
+		/// Starts the program the user picks with the item's full path.
+		/// </summary>
+		private void miOpenWith_Click(object sender, System.EventArgs e)
+		{
+			ArrayList objects = Objects();
+			if (AtDeviceList(activeLeft) || objects.Count == 0) return;
+			frmOpenWith frm = new frmOpenWith(comm, "*.exe");
+			frm.FileName = (string)objects[0];
+			if (frm.ShowDialog() == DialogResult.OK)
+			{
+				try
+				{
+					Process.Start(frm.ApplicationPath, "\"" + comm.GetFullDiscRoot(activeLeft) + "\\" + frm.FileName + "\"");
+				}
+				catch (Exception ex)
+				{
+					MessageBox.Show("The process failed:" + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+				}
+			}
+			frm.Dispose();
+		}
+
 		#endregion
 
 		#region Windows Form Designer generated code
@@ -525,6 +640,16 @@ namespace WellaNo
 			this.miListDetails = new System.Windows.Forms.MenuItem();
 			this.miOneTwoWindows = new System.Windows.Forms.MenuItem();
 			this.miContextMenu = new System.Windows.Forms.MenuItem();
+			this.miTools = new System.Windows.Forms.MenuItem();
+			this.miSearchFiles = new System.Windows.Forms.MenuItem();
+			this.miRenameFiles = new System.Windows.Forms.MenuItem();
+			this.miEncryption = new System.Windows.Forms.MenuItem();
+			this.miDecryption = new System.Windows.Forms.MenuItem();
+			this.miSeparator3 = new System.Windows.Forms.MenuItem();
+			this.miCreateNewFile = new System.Windows.Forms.MenuItem();
+			this.miEditFile = new System.Windows.Forms.MenuItem();
+			this.miViewFile = new System.Windows.Forms.MenuItem();
+			this.miOpenWith = new System.Windows.Forms.MenuItem();
 			this.contextMenu = new System.Windows.Forms.ContextMenu();
 			this.SuspendLayout();
 			// 
@@ -599,6 +724,7 @@ namespace WellaNo
 			this.mainMenu.MenuItems.Add(this.miFile);
 			this.mainMenu.MenuItems.Add(this.miSelection);
 			this.mainMenu.MenuItems.Add(this.miView);
+			this.mainMenu.MenuItems.Add(this.miTools);
 			// 
 			// miFile
 			// 
@@ -735,6 +861,63 @@ namespace WellaNo
 			// 
 			this.miContextMenu.Text = "Context menu";
 			this.miContextMenu.Click += new System.EventHandler(this.miContextMenu_Click);
+			// 
+			// miTools
+			// 
+			this.miTools.MenuItems.Add(this.miSearchFiles);
+			this.miTools.MenuItems.Add(this.miRenameFiles);
+			this.miTools.MenuItems.Add(this.miEncryption);
+			this.miTools.MenuItems.Add(this.miDecryption);
+			this.miTools.MenuItems.Add(this.miSeparator3);
+			this.miTools.MenuItems.Add(this.miCreateNewFile);
+			this.miTools.MenuItems.Add(this.miEditFile);
+			this.miTools.MenuItems.Add(this.miViewFile);
+			this.miTools.MenuItems.Add(this.miOpenWith);
+			this.miTools.Text = "Tools";
+			// 
+			// miSearchFiles
+			// 
+			this.miSearchFiles.Text = "Search files";
+			this.miSearchFiles.Click += new System.EventHandler(this.miSearchFiles_Click);
+			// 
+			// miRenameFiles
+			// 
+			this.miRenameFiles.Text = "Rename files";
+			this.miRenameFiles.Click += new System.EventHandler(this.miRenameFiles_Click);
+			// 
+			// miEncryption
+			// 
+			this.miEncryption.Text = "Encryption";
+			this.miEncryption.Click += new System.EventHandler(this.miEncryption_Click);
+			// 
+			// miDecryption
+			// 
+			this.miDecryption.Text = "Decryption";
+			this.miDecryption.Click += new System.EventHandler(this.miDecryption_Click);
+			// 
+			// miSeparator3
+			// 
+			this.miSeparator3.Text = "-";
+			// 
+			// miCreateNewFile
+			// 
+			this.miCreateNewFile.Text = "Create new file";
+			this.miCreateNewFile.Click += new System.EventHandler(this.miCreateNewFile_Click);
+			// 
+			// miEditFile
+			// 
+			this.miEditFile.Text = "Edit file";
+			this.miEditFile.Click += new System.EventHandler(this.miEditFile_Click);
+			// 
+			// miViewFile
+			// 
+			this.miViewFile.Text = "View file";
+			this.miViewFile.Click += new System.EventHandler(this.miViewFile_Click);
+			// 
+			// miOpenWith
+			// 
+			this.miOpenWith.Text = "Open with ...";
+			this.miOpenWith.Click += new System.EventHandler(this.miOpenWith_Click);
 			// 
 			// contextMenu
 			// 

@@ -272,7 +272,7 @@ namespace WellaNo
                 for (short i = 0; i < dirs.Length; i++) {
                     // Strip the directory part so the filter and sort work on bare names; Files
                     // does the same.
-                    dirs[i] = dirs[i].Remove(0, dirs[i].LastIndexOf(@"\") + 1);
+                    dirs[i] = Path.GetFileName(dirs[i]);
                 }
 
                 dirs = comm.Filter_Dirs(dirs, path);
@@ -294,7 +294,7 @@ namespace WellaNo
 
             if (files.Length != 0) {
                 for (short i = 0; i < files.Length; i++) {
-                    files[i] = files[i].Remove(0, files[i].LastIndexOf(@"\") + 1);
+                    files[i] = Path.GetFileName(files[i]);
                 }
 
                 files = comm.Filter_Files(files, path);

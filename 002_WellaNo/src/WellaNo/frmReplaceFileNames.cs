@@ -736,11 +736,10 @@ namespace WellaNo
 					Cursor.Current=Cursors.Default;
 					return;
 				}
-				// Directory.GetFiles returns full paths. Each is cut to the text after the last
-				// backslash, because the list, the rules and the rename all take bare names joined
-				// to Address.
+				// Directory.GetFiles returns full paths. Each is cut to the file name, because the
+				// list, the rules and the rename all take bare names joined to Address.
 				for(short i=0;i<files.Length;i++)
-					files[i]=files[i].Remove(0,files[i].LastIndexOf(@"\")+1);
+					files[i]=Path.GetFileName(files[i]);
 
 				files=this.com.Filter_Files(files, this.Address);
 				ncmp=new NumericComparer();
@@ -882,10 +881,12 @@ namespace WellaNo
 				catch(System.IO.IOException ioexc)
 				{
 					MessageBox.Show("File:"+s+"; Error:"+ioexc.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+					returned.Add(s);
 				}
 				catch(System.Exception exc)
 				{
 					MessageBox.Show(exc.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+					returned.Add(s);
 				}
 			}
 			return returned;
@@ -914,10 +915,12 @@ namespace WellaNo
 				catch(System.IO.IOException ioexc)
 				{
 					MessageBox.Show("File:"+s+"; Error:"+ioexc.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+					returned.Add(s);
 				}
 				catch(System.Exception exc)
 				{
 					MessageBox.Show(exc.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+					returned.Add(s);
 				}
 			}
 			return returned;
@@ -938,7 +941,7 @@ namespace WellaNo
 							temp=System.IO.Path.GetFileNameWithoutExtension(this.Address+@"\"+s).ToLower();
 							// For a name of one letter, Substring(1, 0) returns "", so "a.txt"
 							// gives "A.txt". An empty name throws, is reported in the catch, and
-							// no entry is added.
+							// keeps its name.
 							returned.Add(temp.Substring(0,1).ToUpper()+temp.Substring(1,temp.Length-1)
 								+System.IO.Path.GetExtension(this.Address+@"\"+s));
 							break;
@@ -973,10 +976,12 @@ namespace WellaNo
 				catch(System.IO.IOException ioexc)
 				{
 					MessageBox.Show("File:"+s+"; Error:"+ioexc.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+					returned.Add(s);
 				}
 				catch(System.Exception exc)
 				{
 					MessageBox.Show(exc.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+					returned.Add(s);
 				}
 			}
 			return returned;
@@ -1042,10 +1047,12 @@ namespace WellaNo
 				catch(System.IO.IOException ioexc)
 				{
 					MessageBox.Show("File:"+s+"; Error:"+ioexc.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+					returned.Add(s);
 				}
 				catch(System.Exception exc)
 				{
 					MessageBox.Show(exc.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+					returned.Add(s);
 				}
 			}
 			return returned;
@@ -1088,10 +1095,12 @@ namespace WellaNo
 				catch(System.IO.IOException ioexc)
 				{
 					MessageBox.Show("File:"+s+"; Error:"+ioexc.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+					returned.Add(s);
 				}
 				catch(System.Exception exc)
 				{
 					MessageBox.Show(exc.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+					returned.Add(s);
 				}
 			}
 			return returned;
@@ -1138,10 +1147,12 @@ namespace WellaNo
 				catch(System.IO.IOException ioexc)
 				{
 					MessageBox.Show("File:"+s+"; Error:"+ioexc.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+					returned.Add(s);
 				}
 				catch(System.Exception exc)
 				{
 					MessageBox.Show(exc.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+					returned.Add(s);
 				}
 			}
 			return returned;
@@ -1237,9 +1248,8 @@ namespace WellaNo
 			for(short j=0; j<al.Count; j++)
 			{
 				ListViewItem item=new ListViewItem();
-				// al and alNew are read by the same index, which holds only while each rule adds
-				// exactly one entry per input. A rule that catches an exception and adds nothing
-				// shifts every later pair, and the index can run past the end of alNew.
+				// al and alNew are read by the same index: each rule adds exactly one entry per
+				// input, the old name where it fails.
 				item.SubItems[0].Text=(string)al[j];
 				item.SubItems.Add((string)alNew[j]);
 
