@@ -17,6 +17,7 @@ public abstract class MainWindow : IDisposable
 	protected void Start(params string[] entries)
 	{
 		TestEnv.NewDevice(entries);
+		File.Delete(Settings);
 		form = new frmMain();
 		form.Show();
 		upper = TestEnv.Field<ListView>(form, "lvUpper");
@@ -25,10 +26,15 @@ public abstract class MainWindow : IDisposable
 		lowerAddress = TestEnv.Field<AddressTextBox>(form, "atbLower");
 	}
 
+	/// <summary>The saved settings, beside the program.</summary>
+	protected static readonly string Settings = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "settings.stng");
+
 	public void Dispose()
 	{
 		TestEnv.StopAnswering();
+		form.Close();
 		form.Dispose();
+		File.Delete(Settings);
 	}
 
 	/// <summary>Gives the list the focus and selects the named item.</summary>

@@ -43,4 +43,15 @@ public class RulesTests
 		for (int i = 0; i < 16; i++) Assert.Equal(guid[i], sa[16 + i]);
 		for (int i = 32; i < 40; i++) Assert.Equal(0, sa[i]);
 	}
+
+	[Fact]
+	public void RegistryWinWritesIntoAnExistingKeyOnly()
+	{
+		Directory.CreateDirectory(Path.Combine(TestEnv.Registry, "LocalMachine", "software", "wellano"));
+		RegistryWin.SetValue(RegistryWin.RegistryHKEY.HKEY_LOCAL_MASHINE, @"Software\WellaNo", "Keys", "AB");
+		using (var key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\WellaNo"))
+			Assert.Equal(0x00420041, key.GetValue("Keys"));
+		RegistryWin.SetValue(RegistryWin.RegistryHKEY.HKEY_LOCAL_MASHINE, @"Software\Missing", "Keys", "AB");
+		Assert.Null(Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\Missing"));
+	}
 }

@@ -221,6 +221,7 @@ namespace PelroRa
 				this.Text = "frmSending";
 				this.Resize += new System.EventHandler(this.frmSending_Resize);
 				this.Load += new System.EventHandler(this.frmSending_Load);
+				this.Closing += new System.ComponentModel.CancelEventHandler(this.frmSending_Closing);
 				this.ResumeLayout(false);
 		}
 		

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using LorroNix;
 
@@ -55,10 +56,29 @@ namespace WellaNo
 		private System.Windows.Forms.MenuItem miEditFile;
 		private System.Windows.Forms.MenuItem miViewFile;
 		private System.Windows.Forms.MenuItem miOpenWith;
+		private System.Windows.Forms.MenuItem miSendIrDA;
+		private System.Windows.Forms.MenuItem miSendBluetooth;
+		private System.Windows.Forms.MenuItem miOptions;
+		private System.Windows.Forms.MenuItem miSettings;
 		private System.Windows.Forms.ContextMenu contextMenu;
 		private System.ComponentModel.IContainer components = null;
 
 		private Commander comm;
+		private MenuItem[] operations;
+		/// <summary>
+		/// Receives the hardware buttons' hot keys while they are enabled.
+		/// </summary>
+		private MsgWindow msgWindow;
+		private byte[] hwButtons;
+		private ArrayList hwButtonAddress;
+
+		private class Win32
+		{
+			[DllImport("coredll.dll")]
+			public static extern bool RegisterHotKey(IntPtr hWnd, int id, KeyModifiers fsModifiers, int vk);
+			[DllImport("coredll.dll")]
+			public static extern bool UnregisterHotKey(IntPtr hWnd, int id);
+		}
 		/// <summary>
 		/// True while the upper/left list is the active panel, the list that last had focus.
 		/// </summary>
@@ -82,8 +102,17 @@ namespace WellaNo
 				lv.Columns.Add(new ColHeader("Attributes", 160, HorizontalAlignment.Left, true));
 			}
 			// The context menu offers the operations of the main menu.
-			foreach (MenuItem mi in mainMenu.MenuItems)
+			foreach (MenuItem mi in new MenuItem[] { miFile, miSelection, miView, miTools })
 				contextMenu.MenuItems.Add(mi.CloneMenu());
+			// In the order of the Buttons page's list of operations (frmSettings), which a
+			// hardware button's setting indexes.
+			operations = new MenuItem[] { miNewFolder, miCopy, miCopyTo, miRename, miMove, miMoveTo, miDelete, miDetails,
+				miChooseFolder, miMakeSameAddress, miSearchFiles, miSingleSelection, miMaskSelection, miMaskDeselection,
+				miCompareFolders, miRenameFiles, miEncryption, miDecryption, miSendIrDA, miCreateNewFile, miEditFile,
+				miViewFile, miCreateShortcut, miOpenWith, miTab, miListDetails, miOneTwoWindows, miContextMenu };
+			frmSettings settings = new frmSettings();
+			ApplySettings(settings);
+			settings.Dispose();
 			string address;
 			comm.InitView(out address, lvUpper, true);
 			atbUpper.InitAddressLine(address);
@@ -92,10 +121,90 @@ namespace WellaNo
 		}
 
 		/// <summary>
-		/// A hardware button registered as hot key id was pressed.
+		/// Takes on the saved settings: filters, views, item activation, one or two windows and the
+		/// hardware buttons. The panels are filled again by the caller.
+		/// </summary>
+		private void ApplySettings(frmSettings settings)
+		{
+			comm.InitFilter(settings.vwFiles, settings.vwDirs, settings.dirSize, settings.DisplayFileNameExtention);
+			lvUpper.View = settings.UpperWindow;
+			lvLower.View = settings.LowerWindow;
+			lvUpper.Activation = settings.UpperActivation;
+			lvLower.Activation = settings.LowerActivation;
+			sc.OneWindow = !settings.DisplayTwoWindows;
+			sc.RefreshView(this, EventArgs.Empty);
+			if (sc.OneWindow) activeLeft = true;
+			UnregisterButtons();
+			hwButtons = settings.hwButtons;
+			hwButtonAddress = settings.hwButtonAddress;
+			if (settings.HardwareButtonsEnabled)
+			{
+				// Hot key id i is button i, whose key code is hwButtonAddress[i].
+				msgWindow = new MsgWindow(this);
+				for (int i = 0; i < hwButtonAddress.Count; i++)
+					Win32.RegisterHotKey(msgWindow.Hwnd, i, KeyModifiers.Windows, (int)hwButtonAddress[i]);
+			}
+		}
+
+		private void UnregisterButtons()
+		{
+			if (msgWindow == null) return;
+			for (int i = 0; i < hwButtonAddress.Count; i++)
+				Win32.UnregisterHotKey(msgWindow.Hwnd, i);
+			msgWindow = null;
+		}
+
+		/// <summary>
+		/// A hardware button registered as hot key id was pressed: it runs the operation that the
+		/// settings assign to it.
 		/// </summary>
 		public void ButtonPressed(int id)
 		{
+			if (id < hwButtons.Length && hwButtons[id] < operations.Length)
+				operations[hwButtons[id]].PerformClick();
+		}
+
+		/// <summary>
+		/// Sends the active panel's files, and the files in its folders, to a device in range.
+		/// </summary>
+		private void Send(bool irda)
+		{
+			ArrayList objects = Objects();
+			if (AtDeviceList(activeLeft) || objects.Count == 0) return;
+			PelroRa.frmSending frm = new PelroRa.frmSending(irda);
+			frm.alObjects = new ArrayList();
+			foreach (string name in objects)
+				comm.GetDirFiles(comm.GetFullDiscRoot(activeLeft) + "\\" + name, frm.alObjects);
+			frm.ShowDialog();
+			frm.Dispose();
+		}
+
+		private void miSendIrDA_Click(object sender, System.EventArgs e)
+		{
+			Send(true);
+		}
+
+		private void miSendBluetooth_Click(object sender, System.EventArgs e)
+		{
+			Send(false);
+		}
+
+		private void miSettings_Click(object sender, System.EventArgs e)
+		{
+			frmSettings settings = new frmSettings();
+			if (settings.ShowDialog() == DialogResult.OK)
+			{
+				settings.SaveSettings();
+				ApplySettings(settings);
+				Reload(true);
+				Reload(false);
+			}
+			settings.Dispose();
+		}
+
+		private void frmMain_Closed(object sender, System.EventArgs e)
+		{
+			UnregisterButtons();
 		}
 
 		private void lv_ItemActivate(object sender, System.EventArgs e)
@@ -240,6 +349,16 @@ namespace WellaNo
 		{
 			comm.RefreshRoot(lvUpper, true);
 			comm.RefreshRoot(lvLower, false);
+		}
+
+		/// <summary>
+		/// Fills the panel's list again, as its view now asks.
+		/// </summary>
+		private void Reload(bool left)
+		{
+			string address;
+			if (AtDeviceList(left)) comm.InitView(out address, left ? lvUpper : lvLower, left);
+			else comm.RefreshRoot(left ? lvUpper : lvLower, left);
 		}
 
 		private void ShowAddress(bool left, string address)
@@ -460,9 +579,7 @@ namespace WellaNo
 			ListView lv = ActiveList;
 			lv.View = (lv.View == View.List) ? View.Details : View.List;
 			// The items are made again, with the columns' values for Details.
-			string address;
-			if (AtDeviceList(activeLeft)) comm.InitView(out address, lv, activeLeft);
-			else comm.RefreshRoot(lv, activeLeft);
+			Reload(activeLeft);
 		}
 
 		private void miOneTwoWindows_Click(object sender, System.EventArgs e)
@@ -650,6 +767,10 @@ namespace WellaNo
 			this.miEditFile = new System.Windows.Forms.MenuItem();
 			this.miViewFile = new System.Windows.Forms.MenuItem();
 			this.miOpenWith = new System.Windows.Forms.MenuItem();
+			this.miSendIrDA = new System.Windows.Forms.MenuItem();
+			this.miSendBluetooth = new System.Windows.Forms.MenuItem();
+			this.miOptions = new System.Windows.Forms.MenuItem();
+			this.miSettings = new System.Windows.Forms.MenuItem();
 			this.contextMenu = new System.Windows.Forms.ContextMenu();
 			this.SuspendLayout();
 			// 
@@ -725,6 +846,7 @@ namespace WellaNo
 			this.mainMenu.MenuItems.Add(this.miSelection);
 			this.mainMenu.MenuItems.Add(this.miView);
 			this.mainMenu.MenuItems.Add(this.miTools);
+			this.mainMenu.MenuItems.Add(this.miOptions);
 			// 
 			// miFile
 			// 
@@ -873,6 +995,8 @@ namespace WellaNo
 			this.miTools.MenuItems.Add(this.miEditFile);
 			this.miTools.MenuItems.Add(this.miViewFile);
 			this.miTools.MenuItems.Add(this.miOpenWith);
+			this.miTools.MenuItems.Add(this.miSendIrDA);
+			this.miTools.MenuItems.Add(this.miSendBluetooth);
 			this.miTools.Text = "Tools";
 			// 
 			// miSearchFiles
@@ -919,6 +1043,26 @@ namespace WellaNo
 			this.miOpenWith.Text = "Open with ...";
 			this.miOpenWith.Click += new System.EventHandler(this.miOpenWith_Click);
 			// 
+			// miSendIrDA
+			// 
+			this.miSendIrDA.Text = "Sending file(s) via IrDA";
+			this.miSendIrDA.Click += new System.EventHandler(this.miSendIrDA_Click);
+			// 
+			// miSendBluetooth
+			// 
+			this.miSendBluetooth.Text = "Sending file(s) via Bluetooth";
+			this.miSendBluetooth.Click += new System.EventHandler(this.miSendBluetooth_Click);
+			// 
+			// miOptions
+			// 
+			this.miOptions.MenuItems.Add(this.miSettings);
+			this.miOptions.Text = "Options";
+			// 
+			// miSettings
+			// 
+			this.miSettings.Text = "Settings";
+			this.miSettings.Click += new System.EventHandler(this.miSettings_Click);
+			// 
 			// contextMenu
 			// 
 			this.contextMenu.Popup += new System.EventHandler(this.contextMenu_Popup);
@@ -934,6 +1078,7 @@ namespace WellaNo
 			this.Location = new System.Drawing.Point(0, 52);
 			this.Name = "frmMain";
 			this.Text = "WellaNo";
+			this.Closed += new System.EventHandler(this.frmMain_Closed);
 			this.ResumeLayout(false);
 		}
 		#endregion

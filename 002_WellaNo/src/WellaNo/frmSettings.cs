@@ -941,7 +941,7 @@ namespace WellaNo
         {
             this.hwButtonAddress = new ArrayList(7);
             this.hwButtonNames = new ArrayList();
-            RegistryKey rk = Registry.LocalMachine.OpenSubKey(@"\Software\Microsoft\Shell\Keys", true);
+            RegistryKey rk = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Shell\Keys", true);
             string name;
             foreach (string subKey in rk.GetSubKeyNames())
             {
