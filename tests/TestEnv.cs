@@ -113,6 +113,14 @@ static class TestEnv
 		answering = null;
 	}
 
+	/// <summary>Runs act once cond holds, checking as the program's message loop runs.</summary>
+	public static void When(Func<bool> cond, Action act)
+	{
+		var timer = new Timer { Interval = 50 };
+		timer.Tick += (s, e) => { if (!cond()) return; timer.Dispose(); act(); };
+		timer.Start();
+	}
+
 	public static Action<Form> Reply(DialogResult r)
 	{
 		return f => f.DialogResult = r;
