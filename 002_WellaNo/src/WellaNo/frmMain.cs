@@ -60,6 +60,7 @@ namespace WellaNo
 		private System.Windows.Forms.MenuItem miSendBluetooth;
 		private System.Windows.Forms.MenuItem miOptions;
 		private System.Windows.Forms.MenuItem miSettings;
+		private System.Windows.Forms.MenuItem miUpdate;
 		private System.Windows.Forms.ContextMenu contextMenu;
 		private System.ComponentModel.IContainer components = null;
 
@@ -200,6 +201,28 @@ namespace WellaNo
 				Reload(false);
 			}
 			settings.Dispose();
+		}
+
+		/// <summary>
+		/// A downloaded update (update.cab beside the program) goes to the device's installer, as a
+		/// file of the lists is started, and the program closes for it.
+		/// </summary>
+		private void miUpdate_Click(object sender, System.EventArgs e)
+		{
+			frmUpdate frm = new frmUpdate();
+			if (frm.ShowDialog() == DialogResult.OK)
+			{
+				try
+				{
+					Process.Start(Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName) + "\\update.cab", "");
+				}
+				catch
+				{
+					MessageBox.Show("The process failed: unknown file format", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				}
+				Close();
+			}
+			frm.Dispose();
 		}
 
 		private void frmMain_Closed(object sender, System.EventArgs e)
@@ -771,6 +794,7 @@ namespace WellaNo
 			this.miSendBluetooth = new System.Windows.Forms.MenuItem();
 			this.miOptions = new System.Windows.Forms.MenuItem();
 			this.miSettings = new System.Windows.Forms.MenuItem();
+			this.miUpdate = new System.Windows.Forms.MenuItem();
 			this.contextMenu = new System.Windows.Forms.ContextMenu();
 			this.SuspendLayout();
 			// 
@@ -1056,12 +1080,18 @@ namespace WellaNo
 			// miOptions
 			// 
 			this.miOptions.MenuItems.Add(this.miSettings);
+			this.miOptions.MenuItems.Add(this.miUpdate);
 			this.miOptions.Text = "Options";
 			// 
 			// miSettings
 			// 
 			this.miSettings.Text = "Settings";
 			this.miSettings.Click += new System.EventHandler(this.miSettings_Click);
+			// 
+			// miUpdate
+			// 
+			this.miUpdate.Text = "Update";
+			this.miUpdate.Click += new System.EventHandler(this.miUpdate_Click);
 			// 
 			// contextMenu
 			// 
