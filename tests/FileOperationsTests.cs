@@ -8,7 +8,7 @@ using Xunit;
 
 public class FileOperationsTests : MainWindow
 {
-	static readonly Action<Form> Yes = TestEnv.Reply(DialogResult.Yes), No = TestEnv.Reply(DialogResult.No), Ok = TestEnv.Reply(DialogResult.OK);
+	static readonly Action<Form> Yes = TestEnv.Reply(DialogResult.Yes), No = TestEnv.Reply(DialogResult.No);
 
 	/// <summary>The upper panel in INTERNAL\A, the lower one in INTERNAL\B.</summary>
 	void StartInAB(params string[] entries)

@@ -54,6 +54,13 @@ public abstract class MainWindow : IDisposable
 		}
 	}
 
+	protected static readonly Action<Form> Ok = TestEnv.Reply(DialogResult.OK);
+
+	protected static T Get<T>(Form f, string name)
+	{
+		return TestEnv.Field<T>(f, name);
+	}
+
 	protected void Menu(string item)
 	{
 		TestEnv.Field<MenuItem>(form, item).PerformClick();

@@ -7,8 +7,6 @@ using Xunit;
 
 public class SendingTests : MainWindow
 {
-	static T Get<T>(Form f, string name) { return TestEnv.Field<T>(f, name); }
-	static readonly Action<Form> Ok = TestEnv.Reply(DialogResult.OK);
 
 	[DllImport("BthUtil.dll")]
 	static extern int BthGetMode(out int mode);

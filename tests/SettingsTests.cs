@@ -8,7 +8,6 @@ using Xunit;
 
 public class SettingsTests : MainWindow
 {
-	static T Get<T>(Form f, string name) { return TestEnv.Field<T>(f, name); }
 
 	/// <summary>Shows hidden files, Details above, double-click below, one window, and maps Button 2 to List / Details.</summary>
 	static void Change(Form f)

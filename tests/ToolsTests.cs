@@ -8,7 +8,6 @@ using Xunit;
 
 public class ToolsTests : MainWindow
 {
-	static T Get<T>(Form f, string name) { return TestEnv.Field<T>(f, name); }
 	static void Click(Form f, string name) { TestEnv.Field<object>(f, name).GetType().GetMethod("PerformClick").Invoke(TestEnv.Field<object>(f, name), null); }
 	static string[] Column(ListView lv, int i) { return lv.Items.Cast<ListViewItem>().Select(it => it.SubItems[i].Text).ToArray(); }
 

@@ -9,7 +9,6 @@ using Xunit;
 public class UpdateTests : MainWindow
 {
 	static readonly int Port = FreePort();
-	static readonly Action<Form> Ok = TestEnv.Reply(DialogResult.OK);
 	static readonly string Cab = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "update.cab");
 
 	static int FreePort()
@@ -32,7 +31,6 @@ public class UpdateTests : MainWindow
 		return service;
 	}
 
-	static T Get<T>(Form f, string name) { return TestEnv.Field<T>(f, name); }
 
 	[Fact]
 	public void ANewerPackageIsOfferedDownloadedAndHandedToTheInstaller()
