@@ -3,8 +3,9 @@
 # (default /tmp/wellano-device): root/ is the device's root folder and the program's working
 # folder, with one memory card, "STORAGE CARD", a symbolic link to card/; registry/ is a fresh
 # copy of the stand-in device registry (stubs/registry), whose installed program, the stand-in
-# Viewer, is copied to root/Windows. The stand-in update service runs beside it. Without a display
-# it runs under xvfb-run.
+# Viewer, is copied to root/Windows. The stand-in update service runs beside it. The program gets
+# the device screen's 192 dpi (stubs/device-screen.Xresources). Without a display it runs under
+# xvfb-run.
 set -e
 top=$(cd "$(dirname "$0")/.." && pwd)
 dev=${WELLANO_DEVICE:-/tmp/wellano-device}
@@ -24,6 +25,6 @@ port=${WELLANO_UPDATE_PORT:-8631}
 mono "$top/stubs/UpdateService/bin/Debug/net48/UpdateService.exe" "$port" ${WELLANO_UPDATE_PACKAGE:+"$WELLANO_UPDATE_PACKAGE" "${WELLANO_UPDATE_VERSION:-1.0.1}"} &
 trap "kill $!" EXIT
 cd "$dev/root"
-export MONO_IOMAP=all MONO_REGISTRY_PATH="$dev/registry" http_proxy="http://127.0.0.1:$port"
+export MONO_IOMAP=all MONO_REGISTRY_PATH="$dev/registry" http_proxy="http://127.0.0.1:$port" XENVIRONMENT="$top/stubs/device-screen.Xresources"
 exe="$top/002_WellaNo/bin/Debug/net48/WellaNo.exe"
 if [ -n "${DISPLAY:-}" ]; then mono "$exe"; else xvfb-run -a -s "-screen 0 480x640x24" mono "$exe"; fi

@@ -171,8 +171,8 @@ public class FileOperationsTests : MainWindow
 		foreach (string f in new[] { "A/same.txt", "Bb/same.txt", "A/diff.txt" }) File.SetLastWriteTime(f, time);
 		File.SetLastWriteTime("Bb/diff.txt", time.AddMinutes(1));
 		Menu("miCompareFolders");
-		Assert.Equal(new[] { "a.txt", "diff.txt", "onlyA.txt" }, upper.Items.Cast<ListViewItem>().Where(i => i.Checked).Select(i => i.Text));
-		Assert.Equal(new[] { "diff.txt", "onlyB.txt" }, lower.Items.Cast<ListViewItem>().Where(i => i.Checked).Select(i => i.Text));
+		Assert.Equal(new[] { "a.txt", "diff.txt", "onlyA.txt" }, upper.Items.Cast<ListViewItem>().Where(i => i.Checked && i.BackColor == System.Drawing.Color.Yellow).Select(i => i.Text));
+		Assert.Equal(new[] { "diff.txt", "onlyB.txt" }, lower.Items.Cast<ListViewItem>().Where(i => i.Checked && i.BackColor == System.Drawing.Color.Yellow).Select(i => i.Text));
 	}
 
 	[Fact]
@@ -208,30 +208,62 @@ public class FileOperationsTests : MainWindow
 		Assert.NotEqual(0, sc.Second.Height);
 	}
 
+	/// <summary>
+	/// Runs show in the program's message loop, in which the context menu tracks its popup, and
+	/// then act with the popup once it is shown.
+	/// </summary>
+	void ShowMenu(Action show, Action<Control> act)
+	{
+		var menu = TestEnv.Field<ContextMenu>(form, "contextMenu");
+		var wnd = typeof(Menu).GetField("Wnd", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		TestEnv.When(() => wnd.GetValue(menu) != null && ((Control)wnd.GetValue(menu)).Visible, () => act((Control)wnd.GetValue(menu)));
+		var loop = new ApplicationContext();
+		var start = new System.Windows.Forms.Timer { Interval = 10 };
+		start.Tick += (s, e) => { start.Dispose(); show(); loop.ExitThread(); };
+		start.Start();
+		Application.Run(loop);
+	}
+
 	[Fact]
 	public void ContextMenuOpensOnTheActiveList()
 	{
 		StartInAB();
 		Select(lower, "..");
-		var menu = TestEnv.Field<ContextMenu>(form, "contextMenu");
 		Control shownOn = null;
-		var close = new System.Windows.Forms.Timer { Interval = 50 };
-		close.Tick += (s, e) =>
-		{
-			var popup = (Control)typeof(Menu).GetField("Wnd", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(menu);
-			if (popup == null || !popup.Visible) return;
-			shownOn = menu.SourceControl;
-			close.Dispose();
-			popup.Hide();
-		};
-		close.Start();
-		// The menu tracks its popup within the program's message loop.
-		var loop = new ApplicationContext();
-		var start = new System.Windows.Forms.Timer { Interval = 10 };
-		start.Tick += (s, e) => { start.Dispose(); Menu("miContextMenu"); loop.ExitThread(); };
-		start.Start();
-		Application.Run(loop);
+		ShowMenu(() => Menu("miContextMenu"), popup => { shownOn = TestEnv.Field<ContextMenu>(form, "contextMenu").SourceControl; popup.Hide(); });
 		Assert.Same(lower, shownOn);
+	}
+
+	/// <summary>A mouse message at the point of the list, with the pointer there, as the list gets it.</summary>
+	void Mouse(ListView lv, System.Drawing.Point at, int msg, int keys)
+	{
+		var items = TestEnv.Field<Control>(lv, "item_control");
+		Cursor.Position = items.PointToScreen(at);
+		var wndProc = typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		wndProc.Invoke(items, new object[] { Message.Create(items.Handle, msg, new IntPtr(keys), new IntPtr(at.Y << 16 | at.X)) });
+	}
+
+	/// <summary>A press and release of the right button (WM_RBUTTONDOWN, WM_RBUTTONUP) on the named item.</summary>
+	void RightClick(ListView lv, string name)
+	{
+		var at = lv.Items.Cast<ListViewItem>().Single(i => i.Text == name).Bounds.Location + new System.Drawing.Size(3, 3);
+		Mouse(lv, at, 0x204, 2);
+		Mouse(lv, at, 0x205, 0);
+	}
+
+	[Fact]
+	public void TheRightButtonsMenuWorksOnTheItemUnderItAndStaysInTheFolder()
+	{
+		StartInAB("A/b.txt");
+		Open(upper, "..", "A");
+		var delete = TestEnv.Field<ContextMenu>(form, "contextMenu").MenuItems[0].MenuItems.Cast<MenuItem>().Single(m => m.Text == "Delete");
+		ShowMenu(() => RightClick(upper, "b.txt"), popup => { popup.Hide(); TestEnv.Answer(Yes, Ok); delete.PerformClick(); });
+		Assert.Equal("Do you really want to delete this file?", TestEnv.Messages[0]);
+		Assert.Equal(new[] { "..", "a.txt" }, TestEnv.Names(upper));
+		Assert.True(File.Exists("A/a.txt"));
+		// A press of the left button beside the items closes the menu.
+		ShowMenu(() => RightClick(upper, ".."), popup => { Mouse(upper, new System.Drawing.Point(upper.Width - 9, upper.Height - 9), 0x201, 1); popup.Hide(); });
+		Assert.Equal(new[] { "..", "a.txt" }, TestEnv.Names(upper));
 	}
 
 	[Fact]

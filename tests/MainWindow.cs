@@ -40,7 +40,7 @@ public abstract class MainWindow : IDisposable
 	/// <summary>Gives the list the focus and selects the named item.</summary>
 	protected void Select(ListView lv, string name)
 	{
-		TestEnv.Raise(lv, "OnGotFocus", EventArgs.Empty);
+		lv.Focus();
 		foreach (ListViewItem item in lv.Items) item.Selected = item.Text == name;
 	}
 

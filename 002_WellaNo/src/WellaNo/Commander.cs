@@ -819,11 +819,6 @@ namespace WellaNo
 			foreach(string file in filesF)
 			{
 				currentItem =new ListViewItem();
-				if (tempFilesF.IndexOf(file)!=-1)
-				{
-					currentItem.BackColor=Color.Yellow;
-					currentItem.Checked=true;
-				}
 				FileInfo currentFile =new FileInfo(currentDirectoryF+"\\"+file);
 				Win32.SHGetFileInfo(currentDirectoryF+"\\"+file, 0, ref shFI,(uint)Marshal.SizeOf(shFI), Win32.SHGFI_SMALLICON | Win32.SHGFI_ICON); 
 				System.Drawing.Icon ico = System.Drawing.Icon.FromHandle(shFI.hIcon);
@@ -835,6 +830,12 @@ namespace WellaNo
 				string str="";
 				if (fileExtention) str=currentFile.Name; else str=Path.GetFileNameWithoutExtension(currentFile.FullName);
 				currentItem.SubItems[0]=new LVSubItem(str,file,1);
+				// The item's back colour is kept in its first subitem, so it is set once that is in place.
+				if (tempFilesF.IndexOf(file)!=-1)
+				{
+					currentItem.BackColor=Color.Yellow;
+					currentItem.Checked=true;
+				}
 				
 				if (lvF.View==System.Windows.Forms.View.Details)
 				{
@@ -848,11 +849,6 @@ namespace WellaNo
 			foreach(string file in filesS)
 			{
 				currentItem =new ListViewItem();
-				if (tempFilesS.IndexOf(file)!=-1)
-				{
-					currentItem.BackColor=Color.Yellow;
-					currentItem.Checked=true;
-				}
 				FileInfo currentFile =new FileInfo(currentDirectoryS+"\\"+file);
 				Win32.SHGetFileInfo(currentDirectoryS+"\\"+file, 0, ref shFI,(uint)Marshal.SizeOf(shFI), Win32.SHGFI_SMALLICON | Win32.SHGFI_ICON); 
 				System.Drawing.Icon ico = System.Drawing.Icon.FromHandle(shFI.hIcon);
@@ -862,6 +858,11 @@ namespace WellaNo
 				string str="";
 				if (fileExtention) str=currentFile.Name; else str=Path.GetFileNameWithoutExtension(currentFile.FullName);
 				currentItem.SubItems[0]=new LVSubItem(str,file,1);
+				if (tempFilesS.IndexOf(file)!=-1)
+				{
+					currentItem.BackColor=Color.Yellow;
+					currentItem.Checked=true;
+				}
 				if (lvS.View==System.Windows.Forms.View.Details)
 				{
 					currentItem.SubItems.Add(new LVSubItem(GetFileSize(currentFile.FullName),currentFile.Length,1));

@@ -84,6 +84,8 @@ namespace WellaNo
 		/// True while the upper/left list is the active panel, the list that last had focus.
 		/// </summary>
 		private bool activeLeft = true;
+		/// <summary>The right button is down, from its press to its release.</summary>
+		private bool rightPress;
 
 		public frmMain()
 		{
@@ -232,6 +234,8 @@ namespace WellaNo
 
 		private void lv_ItemActivate(object sender, System.EventArgs e)
 		{
+			// The release of the right button, after its context menu, activates no item.
+			if (rightPress) return;
 			bool left = (sender == lvUpper);
 			string address;
 			if (comm.ChooseDirectory(out address, (ListView)sender, left))
@@ -259,7 +263,16 @@ namespace WellaNo
 		private void lv_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			ListViewItem item = ((ListView)sender).GetItemAt(e.X, e.Y);
-			if (e.Button == MouseButtons.Right && item != null) item.Selected = true;
+			if (e.Button != MouseButtons.Right) return;
+			// Only the right button sets rightPress: a left click that closes the context menu
+			// comes before the right button's release.
+			rightPress = true;
+			if (item != null) item.Selected = true;
+		}
+
+		private void lv_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			rightPress = false;
 		}
 
 		private void lv_ColumnClick(object sender, System.Windows.Forms.ColumnClickEventArgs e)
@@ -593,8 +606,9 @@ namespace WellaNo
 
 		private void miTab_Click(object sender, System.EventArgs e)
 		{
-			OtherList.Focus();
+			// Focus raises the list's GotFocus, which sets activeLeft again to the same side.
 			activeLeft = !activeLeft;
+			ActiveList.Focus();
 		}
 
 		private void miListDetails_Click(object sender, System.EventArgs e)
@@ -830,6 +844,7 @@ namespace WellaNo
 			this.lvUpper.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.lvUpper.ForeColor = System.Drawing.Color.Black;
 			this.lvUpper.FullRowSelect = true;
+			this.lvUpper.MultiSelect = false;
 			this.lvUpper.Name = "lvUpper";
 			this.lvUpper.TabIndex = 0;
 			this.lvUpper.View = System.Windows.Forms.View.List;
@@ -837,6 +852,7 @@ namespace WellaNo
 			this.lvUpper.GotFocus += new System.EventHandler(this.lv_GotFocus);
 			this.lvUpper.Click += new System.EventHandler(this.lv_Click);
 			this.lvUpper.MouseDown += new System.Windows.Forms.MouseEventHandler(this.lv_MouseDown);
+			this.lvUpper.MouseUp += new System.Windows.Forms.MouseEventHandler(this.lv_MouseUp);
 			this.lvUpper.ColumnClick += new System.Windows.Forms.ColumnClickEventHandler(this.lv_ColumnClick);
 			// 
 			// lvLower
@@ -847,6 +863,7 @@ namespace WellaNo
 			this.lvLower.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.lvLower.ForeColor = System.Drawing.Color.Black;
 			this.lvLower.FullRowSelect = true;
+			this.lvLower.MultiSelect = false;
 			this.lvLower.Name = "lvLower";
 			this.lvLower.TabIndex = 1;
 			this.lvLower.View = System.Windows.Forms.View.List;
@@ -854,6 +871,7 @@ namespace WellaNo
 			this.lvLower.GotFocus += new System.EventHandler(this.lv_GotFocus);
 			this.lvLower.Click += new System.EventHandler(this.lv_Click);
 			this.lvLower.MouseDown += new System.Windows.Forms.MouseEventHandler(this.lv_MouseDown);
+			this.lvLower.MouseUp += new System.Windows.Forms.MouseEventHandler(this.lv_MouseUp);
 			this.lvLower.ColumnClick += new System.Windows.Forms.ColumnClickEventHandler(this.lv_ColumnClick);
 			// 
 			// imageList
