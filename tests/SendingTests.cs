@@ -30,12 +30,12 @@ public class SendingTests : MainWindow
 	[Fact]
 	public void FilesAndAFolderSentViaIrDAArriveWholeWithTheProgressAt100()
 	{
-		string phone = StartWithPhone("S/one.txt", "S/F/three.txt", "S/F/G/four.txt", "S/left.txt");
+		string phone = StartWithPhone("S/one.txt", "S/F/three.txt", "S/F/G/four.txt", "S/left.txt", "S/письмо.txt");
 		byte[] data = new byte[10000];
 		new Random(2).NextBytes(data);
 		File.WriteAllBytes("S/two.bin", data);
 		Open(upper, "..", "S");
-		Check("one.txt", "two.bin", "F");
+		Check("one.txt", "two.bin", "F", "письмо.txt");
 		string[] devices = null;
 		string progress = null;
 		TestEnv.Answer(f =>
@@ -48,7 +48,8 @@ public class SendingTests : MainWindow
 		Assert.Equal(new[] { "Phone" }, devices);
 		Assert.Equal(new[] { "Sending data finished successfully." }, TestEnv.Messages);
 		Assert.Equal("100 %", progress);
-		Assert.Equal(new[] { "four.txt", "one.txt", "three.txt", "two.bin" }, Directory.GetFiles(phone).Select(Path.GetFileName).OrderBy(n => n));
+		// OBEX names are UTF-16 big-endian, beyond Latin-1 too.
+		Assert.Equal(new[] { "four.txt", "one.txt", "three.txt", "two.bin", "письмо.txt" }, Directory.GetFiles(phone).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal));
 		Assert.Equal(data, File.ReadAllBytes(Path.Combine(phone, "two.bin")));
 		Assert.Equal("S/F/G/four.txt", File.ReadAllText(Path.Combine(phone, "four.txt")));
 	}

@@ -84,6 +84,31 @@ public class ToolsTests : MainWindow
 		Assert.Contains("x_Hello World.Txt", TestEnv.Names(upper));
 	}
 
+	[Fact]
+	public void RenameFilesOntoATakenNameReportsItAndKeepsBothFiles()
+	{
+		Start("R/p.txt", "R/q.txt");
+		Open(upper, "INTERNAL", "R");
+		TestEnv.Answer(f =>
+		{
+			Get<TextBox>(f, "tbMask").Text = "p.txt";
+			Click(f, "bSearch");
+			Get<TabControl>(f, "tbMain").SelectedIndex = 1;
+			Get<ComboBox>(f, "cbMethod").SelectedIndex = 6;
+			Get<TextBox>(f, "tbFirst").Text = "p";
+			Get<TextBox>(f, "tbSecond").Text = "q";
+			Click(f, "bModify");
+			TestEnv.Answer(Ok);
+			Click(f, "bConfirmChanges");
+			f.DialogResult = DialogResult.OK;
+		});
+		Menu("miRenameFiles");
+		Assert.StartsWith("File:p.txt[q.txt]; Error:", TestEnv.Messages.Single());
+		Assert.Equal("R/p.txt", File.ReadAllText("R/p.txt"));
+		Assert.Equal("R/q.txt", File.ReadAllText("R/q.txt"));
+		Assert.False(Directory.Exists("R/phpv_temp_folder"));
+	}
+
 	/// <summary>Runs frmEncoding with a password on the checked items of the upper list.</summary>
 	string[] Encode(string menu, params string[] names)
 	{

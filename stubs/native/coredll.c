@@ -80,7 +80,17 @@ int UnregisterHotKey(void *hwnd, int id)
 #define HKEY_LOCAL_MACHINE ((uintptr_t)0x80000002u)
 enum { REG_SZ = 1, REG_BINARY = 3, REG_DWORD = 4 };
 
-typedef struct { char path[4096]; } Key;
+/* The keys open now, which are the only handles the registry functions take. */
+typedef struct Key { struct Key *next; char path[4096]; } Key;
+static Key *openKeys;
+
+static int isOpen(Key *key)
+{
+	Key *k;
+	for (k = openKeys; k; k = k->next)
+		if (k == key) return 1;
+	return 0;
+}
 
 int RegOpenKeyEx(uintptr_t hkey, const char *subKey, uint32_t options, uint32_t access, Key **result)
 {
@@ -99,6 +109,8 @@ int RegOpenKeyEx(uintptr_t hkey, const char *subKey, uint32_t options, uint32_t 
 		free(key);
 		return 2; /* ERROR_FILE_NOT_FOUND */
 	}
+	key->next = openKeys;
+	openKeys = key;
 	*result = key;
 	return 0;
 }
@@ -166,6 +178,7 @@ int RegSetValueEx(Key *key, const char *name, uint32_t reserved, uint32_t type, 
 	char file[4200], tmp[4300], match[8200], *old = NULL, *p, *end;
 	long length = 0;
 	FILE *f;
+	if (!isOpen(key)) return 6; /* ERROR_INVALID_HANDLE */
 	snprintf(file, sizeof file, "%s/values.xml", key->path);
 	snprintf(tmp, sizeof tmp, "%s/values.xml.new", key->path);
 	escape(match + 6, sizeof match - 8, name);
@@ -202,6 +215,10 @@ int RegSetValueEx(Key *key, const char *name, uint32_t reserved, uint32_t type, 
 
 int RegCloseKey(Key *key)
 {
+	Key **k;
+	for (k = &openKeys; *k && *k != key; k = &(*k)->next);
+	if (*k == NULL) return 6; /* ERROR_INVALID_HANDLE */
+	*k = key->next;
 	free(key);
 	return 0;
 }

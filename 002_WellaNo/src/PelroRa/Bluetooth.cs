@@ -52,6 +52,7 @@ namespace PelroRa
 
     private ArrayList devices;
     private ArrayList files;
+    private Control owner;
 
     private int iCurrent;
     private int iGeneral;
@@ -66,6 +67,8 @@ namespace PelroRa
     public int General { set { iGeneral = value; } get { return iGeneral; } }
     public bool IsError { set { error = value; } get { return error; } }
     public ArrayList Files { set { files = value; } get { return files; } }
+    /// <summary>The form on whose thread Send, which runs on the send thread, shows its messages.</summary>
+    public Control Owner { set { owner = value; } get { return owner; } }
     
     private bool DiscoverDevices_Windows()
     {
@@ -263,7 +266,7 @@ namespace PelroRa
       }
       catch (SocketException e)
       {
-        MessageBox.Show(e.Message + ".", "Error", MessageBoxButtons.OK, MessageBoxIcon.Stop, MessageBoxDefaultButton.Button1);
+        owner.Invoke(new frmSending.ShowMessage(MessageBox.Show), new object[] { e.Message + ".", "Error", MessageBoxButtons.OK, MessageBoxIcon.Stop, MessageBoxDefaultButton.Button1 });
         error = true;
         return false;
       }
@@ -358,12 +361,12 @@ namespace PelroRa
           buffConnect[3] = OBEX_NAME;
           buffConnect[5] = (byte)(datalen + 3);
 
-          byte[] buffName = System.Text.Encoding.Unicode.GetBytes(Path.GetFileName(files[i].ToString()));
+          byte[] buffName = System.Text.Encoding.BigEndianUnicode.GetBytes(Path.GetFileName(files[i].ToString()));
 
-          // The name is copied starting at byte 7, one past the header data, with byte 6 left
-          // zero. For "a.txt" this gives 00 61 00 2E … with 00 00 at 16–17.
+          // The name, UTF-16 big-endian as OBEX sends it, starts at byte 6, just past the header
+          // data. For "a.txt" this gives 00 61 00 2E … with 00 00 at 16–17.
           for (int j = 0; j < buffName.Length; j++)
-            buffConnect[j + 7] = buffName[j];
+            buffConnect[j + 6] = buffName[j];
 
           buffConnect[datalen + 6] = OBEX_LENGTH;
 

@@ -275,9 +275,9 @@ namespace PelroRa
               obj[2] = (byte)(lenfilename + 11);
               obj[3] = OBEX_NAME;
               obj[5] = (byte)(lenfilename + 3);
-              byte[] tmp = Encoding.Unicode.GetBytes(Path.GetFileName(files[i].ToString()));
+              byte[] tmp = Encoding.BigEndianUnicode.GetBytes(Path.GetFileName(files[i].ToString()));
               for (int n = 0; n < tmp.Length; n++)
-                 obj[n + 7] = tmp[n];
+                 obj[n + 6] = tmp[n];
 
               obj[lenfilename+6] = OBEX_LENGTH;
               temparr = BitConverter.GetBytes((int)(new FileInfo(files[i].ToString()).Length));

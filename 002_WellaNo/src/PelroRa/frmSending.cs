@@ -242,6 +242,7 @@ namespace PelroRa
 			}
 			else {
 				bthClass = new Bluetooth();
+				bthClass.Owner = this;
 			}
 			
 		}
@@ -275,23 +276,29 @@ namespace PelroRa
 		}
 		
 		/// <summary>
+		/// MessageBox.Show, for a message of the send thread, which is shown on the form's thread
+		/// through Control.Invoke: only that thread may touch the forms.
+		/// </summary>
+		internal delegate DialogResult ShowMessage(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton);
+		
+		/// <summary>
 		/// Runs on the worker thread; the result is reported by message box, separately from the
 		/// timer that updates the progress display.
 		/// </summary>
 		private void IrDA_Send()
 		{
 			if (irdaClass.Send() == false) {
-				MessageBox.Show("Sending data failed.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
+				Invoke(new ShowMessage(MessageBox.Show), new object[] { "Sending data failed.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1 });
 			}
-			else MessageBox.Show("Sending data finished successfully.", "Sending finished", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+			else Invoke(new ShowMessage(MessageBox.Show), new object[] { "Sending data finished successfully.", "Sending finished", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1 });
 		}
 		
 		private void Bth_Send()
 		{
 			if (bthClass.Send() == false) {
-				MessageBox.Show("Sending data failed.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
+				Invoke(new ShowMessage(MessageBox.Show), new object[] { "Sending data failed.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1 });
 			}
-			else MessageBox.Show("Sending data finished successfully.", "Sending finished", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+			else Invoke(new ShowMessage(MessageBox.Show), new object[] { "Sending data finished successfully.", "Sending finished", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1 });
 		}
 		
 		/// <summary>

@@ -1314,9 +1314,24 @@ namespace WellaNo
 			// из временной папки перемещаем обратно
 			string[] tempFiles=Directory.GetFiles(this.Address+@"\phpv_temp_folder");
 			// Everything found in the temporary folder is moved back under its own file name,
-			// including anything already in that folder before this run.
+			// including anything already in that folder before this run. A file whose new name
+			// another file in the folder already has is reported as a failed move above and goes
+			// back under its old name.
 			foreach(string s in tempFiles)
-				File.Move(s, this.Address+@"\"+Path.GetFileName(s));
+			{
+				string name=Path.GetFileName(s);
+				int index=alNew.IndexOf(name);
+				string old=(index==-1)?name:(string)al[index];
+				try
+				{
+					File.Move(s, this.Address+@"\"+name);
+				}
+				catch(IOException ioexc)
+				{
+					MessageBox.Show("File:"+old+"["+name+"]; Error:"+ioexc.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand,MessageBoxDefaultButton.Button1);
+					File.Move(s, this.Address+@"\"+old);
+				}
+			}
 			// удаляем за собой следы :)
 			Directory.Delete(this.Address+@"\phpv_temp_folder");
 			this.bConfirmChanges.Visible=false;
