@@ -84,12 +84,12 @@ enum { REG_SZ = 1, REG_BINARY = 3, REG_DWORD = 4 };
 typedef struct Key { struct Key *next; char path[4096]; } Key;
 static Key *openKeys;
 
-static int isOpen(Key *key)
+/* The link in that list which points at key, or the list's NULL end when key is not open. */
+static Key **openLink(Key *key)
 {
-	Key *k;
-	for (k = openKeys; k; k = k->next)
-		if (k == key) return 1;
-	return 0;
+	Key **k;
+	for (k = &openKeys; *k && *k != key; k = &(*k)->next);
+	return k;
 }
 
 int RegOpenKeyEx(uintptr_t hkey, const char *subKey, uint32_t options, uint32_t access, Key **result)
@@ -178,7 +178,7 @@ int RegSetValueEx(Key *key, const char *name, uint32_t reserved, uint32_t type, 
 	char file[4200], tmp[4300], match[8200], *old = NULL, *p, *end;
 	long length = 0;
 	FILE *f;
-	if (!isOpen(key)) return 6; /* ERROR_INVALID_HANDLE */
+	if (*openLink(key) == NULL) return 6; /* ERROR_INVALID_HANDLE */
 	snprintf(file, sizeof file, "%s/values.xml", key->path);
 	snprintf(tmp, sizeof tmp, "%s/values.xml.new", key->path);
 	escape(match + 6, sizeof match - 8, name);
@@ -215,8 +215,7 @@ int RegSetValueEx(Key *key, const char *name, uint32_t reserved, uint32_t type, 
 
 int RegCloseKey(Key *key)
 {
-	Key **k;
-	for (k = &openKeys; *k && *k != key; k = &(*k)->next);
+	Key **k = openLink(key);
 	if (*k == NULL) return 6; /* ERROR_INVALID_HANDLE */
 	*k = key->next;
 	free(key);
