@@ -78,9 +78,14 @@ public class FileOperationsTests : MainWindow
 	[Fact]
 	public void CopyAsksBeforeOverwritingAndRefusesItsOwnFolder()
 	{
-		StartInAB("Bb/a.txt");
+		StartInAB("Bb/a.txt", "A/c.txt");
 		Do("miCopy", No);
 		Assert.Equal("Bb/a.txt", File.ReadAllText("Bb/a.txt"));
+		// Of several objects, a single one that exists is asked about too.
+		foreach (ListViewItem item in upper.Items) item.Checked = item.Text != "..";
+		Do("miCopy", No);
+		Assert.Equal("Bb/a.txt", File.ReadAllText("Bb/a.txt"));
+		Assert.Equal("A/c.txt", File.ReadAllText("Bb/c.txt"));
 		Select(upper, "a.txt");
 		Do("miCopy", Yes);
 		Assert.Equal("A/a.txt", File.ReadAllText("Bb/a.txt"));
@@ -164,7 +169,8 @@ public class FileOperationsTests : MainWindow
 	[Fact]
 	public void CompareMarksExactlyTheFilesThatDiffer()
 	{
-		StartInAB("A/same.txt", "A/diff.txt", "A/onlyA.txt", "Bb/diff.txt", "Bb/onlyB.txt");
+		// A's only folder is hidden, so none is listed.
+		StartInAB("A/.hidden/", "A/same.txt", "A/diff.txt", "A/onlyA.txt", "Bb/diff.txt", "Bb/onlyB.txt");
 		File.WriteAllText("Bb/same.txt", "A/same.txt");
 		File.WriteAllText("Bb/diff.txt", "A/diff.txt");
 		var time = new DateTime(2020, 1, 1, 12, 0, 0);

@@ -45,13 +45,13 @@ public class RulesTests
 	}
 
 	[Fact]
-	public void RegistryWinWritesIntoAnExistingKeyOnly()
+	public void RegistryWinWritesAStringIntoAnExistingKeyOnly()
 	{
 		Directory.CreateDirectory(Path.Combine(TestEnv.Registry, "LocalMachine", "software", "wellano"));
-		RegistryWin.SetValue(RegistryWin.RegistryHKEY.HKEY_LOCAL_MASHINE, @"Software\WellaNo", "Keys", "AB");
+		Assert.True(RegistryWin.SetValue(RegistryWin.RegistryHKEY.HKEY_LOCAL_MASHINE, @"Software\WellaNo", "Keys", "AB"));
 		using (var key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\WellaNo"))
-			Assert.Equal(0x00420041, key.GetValue("Keys"));
-		RegistryWin.SetValue(RegistryWin.RegistryHKEY.HKEY_LOCAL_MASHINE, @"Software\Missing", "Keys", "AB");
+			Assert.Equal("AB", key.GetValue("Keys"));
+		Assert.False(RegistryWin.SetValue(RegistryWin.RegistryHKEY.HKEY_LOCAL_MASHINE, @"Software\Missing", "Keys", "AB"));
 		Assert.Null(Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\Missing"));
 	}
 }

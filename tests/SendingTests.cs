@@ -34,8 +34,9 @@ public class SendingTests : MainWindow
 		byte[] data = new byte[10000];
 		new Random(2).NextBytes(data);
 		File.WriteAllBytes("S/two.bin", data);
+		File.WriteAllBytes("S/empty.bin", new byte[0]);
 		Open(upper, "..", "S");
-		Check("one.txt", "two.bin", "F", "письмо.txt");
+		Check("one.txt", "two.bin", "F", "письмо.txt", "empty.bin");
 		string[] devices = null;
 		string progress = null;
 		TestEnv.Answer(f =>
@@ -48,9 +49,11 @@ public class SendingTests : MainWindow
 		Assert.Equal(new[] { "Phone" }, devices);
 		Assert.Equal(new[] { "Sending data finished successfully." }, TestEnv.Messages);
 		Assert.Equal("100 %", progress);
-		// OBEX names are UTF-16 big-endian, beyond Latin-1 too.
-		Assert.Equal(new[] { "four.txt", "one.txt", "three.txt", "two.bin", "письмо.txt" }, Directory.GetFiles(phone).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal));
+		// OBEX names are UTF-16 big-endian, beyond Latin-1 too. Packets keep to the inbox's
+		// maximum length, and an empty file arrives too.
+		Assert.Equal(new[] { "empty.bin", "four.txt", "one.txt", "three.txt", "two.bin", "письмо.txt" }, Directory.GetFiles(phone).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal));
 		Assert.Equal(data, File.ReadAllBytes(Path.Combine(phone, "two.bin")));
+		Assert.Empty(File.ReadAllBytes(Path.Combine(phone, "empty.bin")));
 		Assert.Equal("S/F/G/four.txt", File.ReadAllText(Path.Combine(phone, "four.txt")));
 	}
 
@@ -75,10 +78,11 @@ public class SendingTests : MainWindow
 	}
 
 	[Fact]
-	public void CancelStopsALongSend()
+	public void CancelStopsALongSendAndLeavesAReadOnlyFileReadOnly()
 	{
 		string phone = StartWithPhone("S/");
 		File.WriteAllBytes("S/big.bin", new byte[3000000]);
+		new FileInfo("S/big.bin").Attributes = FileAttributes.ReadOnly;
 		Open(upper, "..", "S");
 		Select(upper, "big.bin");
 		TestEnv.Answer(f =>
@@ -93,6 +97,7 @@ public class SendingTests : MainWindow
 		Menu("miSendIrDA");
 		Assert.Equal(new[] { "Sending data failed." }, TestEnv.Messages);
 		Assert.Empty(Directory.GetFiles(phone));
+		Assert.Equal(FileAttributes.ReadOnly, new FileInfo("S/big.bin").Attributes & FileAttributes.ReadOnly);
 	}
 
 	[Fact]

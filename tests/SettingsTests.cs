@@ -51,6 +51,18 @@ public class SettingsTests : MainWindow
 		var restarted = new frmMain();
 		Assert.Equal(View.Details, TestEnv.Field<ListView>(restarted, "lvUpper").View);
 		restarted.Dispose();
+
+		// A button that the device gained since the settings were saved gets its default.
+		using (var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"Software\Microsoft\Shell\Keys\40C5"))
+			key.SetValue("Name", "Button 5");
+		try
+		{
+			Assert.Equal(new byte[] { 0, 25, 2, 3, 4 }, new frmSettings().hwButtons);
+		}
+		finally
+		{
+			Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(@"Software\Microsoft\Shell\Keys\40C5");
+		}
 	}
 
 	[Fact]

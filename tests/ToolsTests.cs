@@ -85,28 +85,39 @@ public class ToolsTests : MainWindow
 	}
 
 	[Fact]
-	public void RenameFilesOntoATakenNameReportsItAndKeepsBothFiles()
+	public void RenameFilesOntoATakenNameOrWithoutItsTemporaryFolderReportsItAndKeepsTheFiles()
 	{
 		Start("R/p.txt", "R/q.txt");
 		Open(upper, "INTERNAL", "R");
-		TestEnv.Answer(f =>
+		Action rename = () =>
 		{
-			Get<TextBox>(f, "tbMask").Text = "p.txt";
-			Click(f, "bSearch");
-			Get<TabControl>(f, "tbMain").SelectedIndex = 1;
-			Get<ComboBox>(f, "cbMethod").SelectedIndex = 6;
-			Get<TextBox>(f, "tbFirst").Text = "p";
-			Get<TextBox>(f, "tbSecond").Text = "q";
-			Click(f, "bModify");
-			TestEnv.Answer(Ok);
-			Click(f, "bConfirmChanges");
-			f.DialogResult = DialogResult.OK;
-		});
-		Menu("miRenameFiles");
+			TestEnv.Answer(f =>
+			{
+				Get<TextBox>(f, "tbMask").Text = "p.txt";
+				Click(f, "bSearch");
+				Get<TabControl>(f, "tbMain").SelectedIndex = 1;
+				Get<ComboBox>(f, "cbMethod").SelectedIndex = 6;
+				Get<TextBox>(f, "tbFirst").Text = "p";
+				Get<TextBox>(f, "tbSecond").Text = "q";
+				Click(f, "bModify");
+				TestEnv.Answer(Ok);
+				Click(f, "bConfirmChanges");
+				f.DialogResult = DialogResult.OK;
+			});
+			Menu("miRenameFiles");
+		};
+		rename();
 		Assert.StartsWith("File:p.txt[q.txt]; Error:", TestEnv.Messages.Single());
 		Assert.Equal("R/p.txt", File.ReadAllText("R/p.txt"));
 		Assert.Equal("R/q.txt", File.ReadAllText("R/q.txt"));
 		Assert.False(Directory.Exists("R/phpv_temp_folder"));
+		// A file in the place of the temporary folder: that is reported, and nothing is renamed.
+		File.Delete("R/q.txt");
+		File.WriteAllText("R/phpv_temp_folder", "");
+		rename();
+		Assert.Single(TestEnv.Messages);
+		Assert.Equal("R/p.txt", File.ReadAllText("R/p.txt"));
+		Assert.False(File.Exists("R/q.txt"));
 	}
 
 	/// <summary>Runs frmEncoding with a password on the checked items of the upper list.</summary>
@@ -146,10 +157,18 @@ public class ToolsTests : MainWindow
 		Open(upper, "INTERNAL", "Ed");
 		TestEnv.Answer(f =>
 		{
-			Get<TextBox>(f, "tbEditor").Text = "hello world";
-			TestEnv.Answer(TestEnv.Type("world"), TestEnv.Type("note"));
+			var editor = Get<TextBox>(f, "tbEditor");
+			editor.Text = "hello world";
+			TestEnv.Answer(TestEnv.Type("world"), Ok, m => Click(m, "miCancel"), TestEnv.Type("note"));
 			Click(f, "miFind");
-			Assert.Equal(6, Get<TextBox>(f, "tbEditor").SelectionStart);
+			Assert.Equal(6, editor.SelectionStart);
+			// Find next from the end of the text finds nothing; a cancelled Find searches nothing.
+			editor.SelectionStart = editor.TextLength;
+			Click(f, "miFindNext");
+			Assert.Equal("The find reached the ending point of the search", TestEnv.Messages.Single());
+			editor.SelectionStart = 0;
+			Click(f, "miFind");
+			Assert.False(Get<MenuItem>(f, "miFindNext").Enabled);
 			Click(f, "miSave");
 		});
 		Menu("miCreateNewFile");
@@ -186,5 +205,28 @@ public class ToolsTests : MainWindow
 		Menu("miOpenWith");
 		for (int i = 0; i < 100 && !File.Exists("Windows/CEAPPMGR.log"); i++) Thread.Sleep(100);
 		Assert.Equal(".\\O\\a b.txt", File.ReadAllText("Windows/CEAPPMGR.log").Trim());
+
+		// With no installed programs in the registry, the program is chosen in the folder tree,
+		// whichever tab shows.
+		string appInstall = Path.Combine(TestEnv.Registry, "LocalMachine", "security", "appinstall");
+		Directory.Move(appInstall, appInstall + ".away");
+		try
+		{
+			string chosen = null;
+			TestEnv.Answer(f =>
+			{
+				var tree = Get<TreeView>(f, "tvMain");
+				tree.Nodes[0].Expand();
+				tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Windows").Nodes.Cast<TreeNode>().Single(n => n.Text == "Logger");
+				Click(f, "miOpen");
+				chosen = ((WellaNo.frmOpenWith)f).ApplicationPath;
+			}, Ok);
+			Menu("miOpenWith");
+			Assert.Equal(".\\Windows\\Logger.exe", chosen);
+		}
+		finally
+		{
+			Directory.Move(appInstall + ".away", appInstall);
+		}
 	}
 }

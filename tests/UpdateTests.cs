@@ -32,6 +32,30 @@ public class UpdateTests : MainWindow
 	}
 
 
+	/// <summary>
+	/// A proxy whose connection drops after the first bytes of the package: it answers the next
+	/// request with the package's length and 1000 bytes, then closes.
+	/// </summary>
+	static WebProxy Dropping(int length)
+	{
+		var listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		var drop = new System.Threading.Thread(() =>
+		{
+			using (var client = listener.AcceptTcpClient())
+			{
+				var s = client.GetStream();
+				s.Read(new byte[4096], 0, 4096);
+				byte[] head = System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + length + "\r\n\r\n");
+				s.Write(head, 0, head.Length);
+				s.Write(new byte[1000], 0, 1000);
+			}
+			listener.Stop();
+		}) { IsBackground = true };
+		drop.Start();
+		return new WebProxy("http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+	}
+
 	[Fact]
 	public void ANewerPackageIsOfferedDownloadedAndHandedToTheInstaller()
 	{
@@ -44,16 +68,34 @@ public class UpdateTests : MainWindow
 		Process service = Service(package, "1.2.0");
 		try
 		{
-			string latest = null, progress = null;
+			string latest = null, progress = null, dropped = null;
+			bool partial = true;
+			var proxy = WebRequest.DefaultWebProxy;
 			TestEnv.Answer(f =>
 			{
 				TestEnv.Answer(Ok);
 				Get<Button>(f, "bCheckUpdate").PerformClick();
 				latest = Get<Label>(f, "lLastVer").Text;
-				TestEnv.Answer(m => { progress = Get<Label>(f, "lProcents").Text; m.DialogResult = DialogResult.OK; }, Ok);
+				// A dropped download is reported, leaves no file behind, and can be tried again.
+				WebRequest.DefaultWebProxy = Dropping(data.Length);
+				TestEnv.Answer(d =>
+				{
+					dropped = TestEnv.Messages[0];
+					partial = File.Exists(Cab);
+					d.DialogResult = DialogResult.OK;
+					WebRequest.DefaultWebProxy = proxy;
+					TestEnv.When(() => !d.Visible, () =>
+					{
+						TestEnv.Answer(m => { progress = Get<Label>(f, "lProcents").Text; m.DialogResult = DialogResult.OK; }, Ok);
+						Get<Button>(f, "bDownload").PerformClick();
+					});
+				});
 				Get<Button>(f, "bDownload").PerformClick();
 			});
 			Menu("miUpdate");
+			WebRequest.DefaultWebProxy = proxy;
+			Assert.Equal("The connection was closed before the whole update arrived.", dropped);
+			Assert.False(partial);
 			Assert.Equal("1.2.0", latest);
 			Assert.Equal("100 %", progress);
 			Assert.Equal(data, File.ReadAllBytes(Cab));

@@ -101,6 +101,12 @@ namespace System.Net.Sockets
 
 		private void Respond(byte[] packet)
 		{
+			// A packet longer than the inbox announced at connect is refused.
+			if (packet.Length > MaxPacket)
+			{
+				Answer(BadRequest);
+				return;
+			}
 			switch (packet[0])
 			{
 				case Connect:

@@ -10,6 +10,7 @@
 
 /* libgdiplus, which System.Drawing runs on under Mono: an image handle is what Icon.FromHandle takes. */
 extern int GdipCreateBitmapFromScan0(int width, int height, int stride, int format, void *scan0, void **bitmap);
+extern int GdipDisposeImage(void *image);
 
 typedef struct {
 	void *hIcon;
@@ -26,6 +27,12 @@ void *SHGetFileInfo(const char *path, uint32_t attributes, SHFILEINFO *info, uin
 	if (GdipCreateBitmapFromScan0(16, 16, 0, 0x26200A, NULL, &bitmap) != 0) return NULL;
 	info->hIcon = bitmap;
 	return bitmap;
+}
+
+/* The icon that SHGetFileInfo gave, which its caller destroys. */
+int DestroyIcon(void *icon)
+{
+	return GdipDisposeImage(icon) == 0;
 }
 
 /* Answers for the file system that holds the folder, as statvfs sees it. */

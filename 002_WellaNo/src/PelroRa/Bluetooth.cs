@@ -87,7 +87,7 @@ namespace PelroRa
       }
 
       int hLookup = 0;
-      IntPtr pQueryData = Marshal.AllocHGlobal(0);
+      IntPtr pQueryData = IntPtr.Zero;
 
       try
       {
@@ -130,6 +130,7 @@ namespace PelroRa
             if (Marshal.GetLastWin32Error() != Win32.WSA_E_NO_MORE)
             {
               MessageBox.Show(Marshal.GetLastWin32Error().ToString());
+              Marshal.FreeHGlobal(pQueryData);
               Win32.WSALookupServiceEnd(hLookup);
               Win32.WSACleanup();
               Cursor.Current = Cursors.Default;
@@ -216,6 +217,7 @@ namespace PelroRa
       // The presence of this key chooses between the Microsoft stack and the stub path.
       Microsoft.Win32.RegistryKey rkStack = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Bluetooth\Device");
       bthStack = (rkStack != null);
+      if (bthStack) rkStack.Close();
 
       if (bthStack)
         return this.DiscoverDevices_Windows();
@@ -254,7 +256,8 @@ namespace PelroRa
       if (Win32.WSAStartup(wVersionRequested, out wsaData) != 0)
       {
         Win32.WSACleanup();
-        return true;
+        error = true;
+        return false;
       }
 
       Socket sock = null;
@@ -267,6 +270,9 @@ namespace PelroRa
       catch (SocketException e)
       {
         owner.Invoke(new frmSending.ShowMessage(MessageBox.Show), new object[] { e.Message + ".", "Error", MessageBoxButtons.OK, MessageBoxIcon.Stop, MessageBoxDefaultButton.Button1 });
+        if (sock != null)
+          sock.Close();
+        Win32.WSACleanup();
         error = true;
         return false;
       }
@@ -279,7 +285,11 @@ namespace PelroRa
       long iTotalSize, iSendSize;
 
       iTotalSize = iSendSize = 0;
+      // The last read-only file taken up, whose flag is put back if the send fails.
+      FileInfo readOnlyFile = null;
 
+      try
+      {
       foreach (string f in files)
       {
         FileInfo fi = new FileInfo(f);
@@ -287,8 +297,6 @@ namespace PelroRa
         iTotalSize += fi.Length;
       }
 
-      try
-      {
         byte[] bytes = new byte[4];
 
         // The connect packet is 17 bytes. Bytes 1 and 2 hold the length 17. A count header at 7
@@ -339,6 +347,7 @@ namespace PelroRa
           if (fi.Attributes.ToString().ToLower().IndexOf("readonly") != -1)
           {
             isFileReadOnly = true;
+            readOnlyFile = fi;
             fi.Attributes = fi.Attributes & ~FileAttributes.ReadOnly;
           }
 
@@ -357,8 +366,10 @@ namespace PelroRa
             throw new Exception();
 
           buffConnect[0] = OBEX_PUT;
+          buffConnect[1] = (byte)((datalen + 11) >> 8);
           buffConnect[2] = (byte)(datalen + 11);
           buffConnect[3] = OBEX_NAME;
+          buffConnect[4] = (byte)((datalen + 3) >> 8);
           buffConnect[5] = (byte)(datalen + 3);
 
           byte[] buffName = System.Text.Encoding.BigEndianUnicode.GetBytes(Path.GetFileName(files[i].ToString()));
@@ -394,7 +405,7 @@ namespace PelroRa
           datalen = (int)FileStream.Length;
           buffName = new byte[bodySize];
 
-          while (datalen > 0)
+          do
           {
             Array.Clear(buffName, 0, buffName.Length);
 
@@ -403,7 +414,7 @@ namespace PelroRa
             Array.Copy(buffName, 0, buffConnect, 6, count);
 
             // A short read, or a chunk that uses up the rest, sends the final PUT with
-            // end-of-body. An empty file sends no body packet.
+            // end-of-body. An empty file sends it with an empty body.
             if (count < bodySize || (datalen - count) == 0)
             {
               buffConnect[0] = OBEX_PUT_FINAL;
@@ -425,8 +436,8 @@ namespace PelroRa
 
             io.Read(buffResult, 0, buffResult.Length);
 
-            if (!((buffResult[0] != OBEX_PUT || buffResult[0] == OBEX_CONTINUE) &&
-                (buffResult[0] != OBEX_PUT_FINAL || buffResult[0] == OBEX_SUCCESS)))
+            if (!((buffConnect[0] != OBEX_PUT || buffResult[0] == OBEX_CONTINUE) &&
+                (buffConnect[0] != OBEX_PUT_FINAL || buffResult[0] == OBEX_SUCCESS)))
               throw new Exception();
 
             // Only the data area is cleared, so the opcode and header id carry over to the next
@@ -437,15 +448,14 @@ namespace PelroRa
 
             iSendSize += count;
             // Float division keeps partial percentages from truncating to zero. For example, 500
-            // of 2000 bytes gives 25. Empty files never enter this loop, so nothing divides by
-            // zero.
-            iGeneral = (int)((float)iSendSize / (float)iTotalSize * 100);
-            iCurrent = (int)((float)(iLength - datalen) / (float)iLength * 100);
+            // of 2000 bytes gives 25. An empty file, or nothing but empty files, counts as done.
+            iGeneral = iTotalSize == 0 ? 100 : (int)((float)iSendSize / (float)iTotalSize * 100);
+            iCurrent = iLength == 0 ? 100 : (int)((float)(iLength - datalen) / (float)iLength * 100);
 
             // Setting IsError from outside during a send stops it after the current chunk.
             if (error)
               throw new Exception();
-          }
+          } while (datalen > 0);
 
           FileStream.Close();
 
@@ -459,18 +469,23 @@ namespace PelroRa
       {
         if (FileStream != null)
           FileStream.Close();
+        if (readOnlyFile != null)
+          readOnlyFile.Attributes = readOnlyFile.Attributes | FileAttributes.ReadOnly;
         if (io != null)
           io.Close();
         if (sock != null)
           sock.Close();
+        Win32.WSACleanup();
 
         error = true;
         return false;
       }
 
-      FileStream.Close();
+      if (FileStream != null)
+        FileStream.Close();
       io.Close();
       sock.Close();
+      Win32.WSACleanup();
 
       return true;
     }

@@ -102,6 +102,7 @@ namespace PelroRa
                 IrDAClient irdaClient = new IrDAClient();
                 // this line blocks until timeout
                 irdaDevices = irdaClient.DiscoverDevices(10);
+                irdaClient.Close();
             }
             catch
             {
@@ -199,6 +200,8 @@ namespace PelroRa
             return false;
          }
          Stream mystream = null;
+         // The last read-only file taken up, whose flag is put back if the send fails.
+         FileInfo readOnlyFile = null;
 
          Stream datastream = client.GetStream();
 
@@ -208,14 +211,14 @@ namespace PelroRa
 
          sentdatas = totaldatalenth = 0;
 
+         try
+         {
          foreach (string file in files)
          {
             FileInfo fileinfo = new FileInfo(file);
             totaldatalenth += fileinfo.Length;
          }
 
-         try
-         {
              #region "Send IrDA Obex Connect Request to Service"
              byte[] temparr = new byte[4];
            obj[0] = OBEX_CONNECT;
@@ -244,7 +247,8 @@ namespace PelroRa
            Array.Clear(temparr, 0, 4);
            temparr[0] = response[6];
            temparr[1] = response[5];
-           int buffersize = BitConverter.ToInt32(temparr, 0);
+           // The peer's maximum packet length, less the 6 bytes of packet and body headers.
+           int buffersize = BitConverter.ToInt32(temparr, 0) - 6;
 
            obj = new byte[buffersize + 6];
              #endregion "Sent and Procesed Obex Connect Request"
@@ -259,6 +263,7 @@ namespace PelroRa
               if(fileinfo.Attributes.ToString().ToLower().IndexOf("readonly")!=-1)
               {
                  changeAttr = true;
+                 readOnlyFile = fileinfo;
                  fileinfo.Attributes = (FileAttributes)(fileinfo.Attributes - FileAttributes.ReadOnly);
               }
 
@@ -272,8 +277,10 @@ namespace PelroRa
               int lenfilename=(Path.GetFileName(files[i].ToString()).Length+1)*2;
 
               obj[0] = OBEX_PUT;
+              obj[1] = (byte)((lenfilename + 11) >> 8);
               obj[2] = (byte)(lenfilename + 11);
               obj[3] = OBEX_NAME;
+              obj[4] = (byte)((lenfilename + 3) >> 8);
               obj[5] = (byte)(lenfilename + 3);
               byte[] tmp = Encoding.BigEndianUnicode.GetBytes(Path.GetFileName(files[i].ToString()));
               for (int n = 0; n < tmp.Length; n++)
@@ -301,7 +308,8 @@ namespace PelroRa
               int left = (int)(mystream.Length);
 
               tmp = new byte[buffersize];
-              while (left > 0)
+              // An empty file too gets its final packet, with an empty end-of-body.
+              do
               {
                   Array.Clear(tmp, 0, tmp.Length);
                   readed = mystream.Read(tmp, 0, buffersize);
@@ -333,11 +341,11 @@ namespace PelroRa
                   Array.Clear(obj, 6, obj.Length - 6);
                   left -= readed;
                   sentdatas += readed;
-                  iGeneral = (int)(((float)sentdatas / (float)totaldatalenth) * 100.0);
-                  iCurrent = (int)(((float)(datalength - left) / (float)datalength) * 100.0);
+                  iGeneral = totaldatalenth == 0 ? 100 : (int)(((float)sentdatas / (float)totaldatalenth) * 100.0);
+                  iCurrent = datalength == 0 ? 100 : (int)(((float)(datalength - left) / (float)datalength) * 100.0);
 				  if(error)
 					throw new Exception();
-              } // while finished part of the file
+              } while (left > 0); // while finished part of the file
 
               mystream.Close();
               if(changeAttr)
@@ -349,6 +357,7 @@ namespace PelroRa
          {
 			error = true;
             if (mystream != null) mystream.Close();
+            if (readOnlyFile != null) readOnlyFile.Attributes = readOnlyFile.Attributes | FileAttributes.ReadOnly;
             if (datastream != null) datastream.Close();
             if (client != null) client.Close();
             return false;

@@ -44,9 +44,11 @@ namespace PelroRa
         }
         /// <summary>
         /// Opens subKey under the chosen hive with set-value access only, then writes stringData as
-        /// UTF-16 bytes, two per character, with no terminator appended.
+        /// a string value of UTF-16 bytes, two per character, with no terminator appended. Returns
+        /// true once it is written, false when the key can't be opened (nothing is written) or the
+        /// write fails.
         /// </summary>
-        static public void SetValue(RegistryHKEY hkey, string subKey, string valueName, string stringData)
+        static public bool SetValue(RegistryHKEY hkey, string subKey, string valueName, string stringData)
         {
             UIntPtr hkResult = UIntPtr.Zero;
             UIntPtr hkHive = UIntPtr.Zero;
@@ -62,9 +64,9 @@ namespace PelroRa
             }
             try
             {
-                RegOpenKeyEx(hkHive, subKey, 0, KeyAccess.SetValue, ref hkResult);
+                if (RegOpenKeyEx(hkHive, subKey, 0, KeyAccess.SetValue, ref hkResult) != 0) return false;
                 Buffer = Encoding.Unicode.GetBytes(stringData);
-                RegSetValueEx(hkResult, valueName, 0, KeyType.Dword, Buffer, (uint)Buffer.Length);
+                return RegSetValueEx(hkResult, valueName, 0, KeyType.String, Buffer, (uint)Buffer.Length) == 0;
             }
             finally
             {

@@ -24,7 +24,7 @@ namespace PelroRa
          public string   szSystemStatus;
          public ushort   iMaxSockets;
          public ushort   iMaxUdpDg;
-         public char     lpVendorInfo;
+         public IntPtr   lpVendorInfo;
       }
 
       // Typedef ion return peer object

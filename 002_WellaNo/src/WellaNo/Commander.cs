@@ -69,7 +69,10 @@ namespace WellaNo
 			public const uint SHGFI_SMALLICON = 0x000000001;     // get small icon
 			[DllImport("coredll.dll")]
 			public static extern IntPtr SHGetFileInfo(string pszPath,uint dwFileAttributes,ref Commander.SHFILEINFO psfi,uint cbSizeFileInfo,uint uFlags);
-			
+			// The icon that SHGetFileInfo gives belongs to the caller. An image list keeps its own
+			// copy, so the icon is destroyed once it is added.
+			[DllImport("coredll.dll")]
+			public static extern bool DestroyIcon(IntPtr hIcon);
 		}
 		/// <summary>
 		/// These two functions enumerate memory cards. Each call fills a find record whose
@@ -215,14 +218,14 @@ namespace WellaNo
 		/// <returns>Размер обрабатываемого объекта</returns>
 		public string GetSize(long size)
 		{
-			// Divides by 1024 until the value is 1 or less, then steps back one unit. For example,
+			// Divides by 1024 until the value is below 1, then steps back one unit. For example,
 			// 1536 becomes 1.5 and then about 0.0015 with k=2; multiplying by 1024 and
 			// decrementing k gives "1.5Kb". Units above Gb fall through to the default and are
 			// labelled "b".
 			float tSize=Convert.ToSingle(size);
 			byte k=0;
 			string str="";
-			while(tSize>1)
+			while(tSize>=1)
 			{
 				tSize/=1024;
 				k++;
@@ -251,7 +254,7 @@ namespace WellaNo
 			float size=Convert.ToSingle(fi.Length);
 			byte k=0;
 			string str="";
-			while(size>1)
+			while(size>=1)
 			{
 				size/=1024;
 				k++;
@@ -390,7 +393,7 @@ namespace WellaNo
 			float tSize=Convert.ToSingle(GetDirectorySize(dirName));
 			byte k=0;
 			string str="";
-			while(tSize>1)
+			while(tSize>=1)
 			{
 				tSize/=1024;
 				k++;
@@ -689,13 +692,13 @@ namespace WellaNo
 			string[] tempStrings=Directory.GetDirectories(currentDirectoryF);
 			NumericComparer	comparer=new NumericComparer();
 				
+			for(short i=0;i<tempStrings.Length;i++)
+			{
+				tempStrings[i]=Path.GetFileName(tempStrings[i]);
+			}
+			tempStrings=Filter_Dirs(tempStrings,currentDirectoryF);
 			if (tempStrings.Length!=0)
 			{
-				for(short i=0;i<tempStrings.Length;i++)
-				{
-					tempStrings[i]=Path.GetFileName(tempStrings[i]);
-				}
-				tempStrings=Filter_Dirs(tempStrings,currentDirectoryF);
 				Array.Sort(tempStrings,comparer);
 				ArrayList dirs=new ArrayList(tempStrings);
 
@@ -705,6 +708,7 @@ namespace WellaNo
 				Win32.SHGetFileInfo(currentDirectoryF+"\\"+dirs[0], 0, ref shFI,(uint)Marshal.SizeOf(shFI), Win32.SHGFI_SMALLICON | Win32.SHGFI_ICON); 
 				System.Drawing.Icon ico = System.Drawing.Icon.FromHandle(shFI.hIcon);
 				imgLst.Images.Add(ico);
+				Win32.DestroyIcon(shFI.hIcon);
 					
 				for(short i=0;i<dirs.Count;i++)
 				{
@@ -727,13 +731,13 @@ namespace WellaNo
 			}
 
 			tempStrings=Directory.GetDirectories(currentDirectoryS);
+			for(short i=0;i<tempStrings.Length;i++)
+			{
+				tempStrings[i]=Path.GetFileName(tempStrings[i]);
+			}
+			tempStrings=Filter_Dirs(tempStrings,currentDirectoryS);
 			if (tempStrings.Length!=0)
 			{
-				for(short i=0;i<tempStrings.Length;i++)
-				{
-					tempStrings[i]=Path.GetFileName(tempStrings[i]);
-				}
-				tempStrings=Filter_Dirs(tempStrings,currentDirectoryS);
 				comparer=new NumericComparer();
 				Array.Sort(tempStrings,comparer);
 				ArrayList dirs=new ArrayList(tempStrings);
@@ -742,6 +746,7 @@ namespace WellaNo
 				Win32.SHGetFileInfo(currentDirectoryS+"\\"+dirs[0], 0, ref shFI,(uint)Marshal.SizeOf(shFI), Win32.SHGFI_SMALLICON | Win32.SHGFI_ICON); 
 				System.Drawing.Icon ico = System.Drawing.Icon.FromHandle(shFI.hIcon);
 				imgLst.Images.Add(ico);
+				Win32.DestroyIcon(shFI.hIcon);
 					
 				for(short i=0;i<dirs.Count;i++)
 				{
@@ -823,6 +828,7 @@ namespace WellaNo
 				Win32.SHGetFileInfo(currentDirectoryF+"\\"+file, 0, ref shFI,(uint)Marshal.SizeOf(shFI), Win32.SHGFI_SMALLICON | Win32.SHGFI_ICON); 
 				System.Drawing.Icon ico = System.Drawing.Icon.FromHandle(shFI.hIcon);
 				imgLst.Images.Add(ico);
+				Win32.DestroyIcon(shFI.hIcon);
 				currentItem.Tag=file;
 				// Every file gets its own icon, so each file's image index is taken and then
 				// advanced.
@@ -853,6 +859,7 @@ namespace WellaNo
 				Win32.SHGetFileInfo(currentDirectoryS+"\\"+file, 0, ref shFI,(uint)Marshal.SizeOf(shFI), Win32.SHGFI_SMALLICON | Win32.SHGFI_ICON); 
 				System.Drawing.Icon ico = System.Drawing.Icon.FromHandle(shFI.hIcon);
 				imgLst.Images.Add(ico);
+				Win32.DestroyIcon(shFI.hIcon);
 				currentItem.Tag=file;
 				currentItem.ImageIndex=tempCount++;
 				string str="";
@@ -1145,6 +1152,7 @@ namespace WellaNo
 					Win32.SHGetFileInfo(path+"\\"+dirs[0].ToString(), 0, ref shFI,(uint)Marshal.SizeOf(shFI), Win32.SHGFI_SMALLICON | Win32.SHGFI_ICON); 
 					System.Drawing.Icon ico = System.Drawing.Icon.FromHandle(shFI.hIcon);
 					imgLst.Images.Add(ico);
+					Win32.DestroyIcon(shFI.hIcon);
 					for (short i=0;i<dirs.Count;i++)
 					{
 						currentItem =new ListViewItem();
@@ -1193,6 +1201,7 @@ namespace WellaNo
 					Win32.SHGetFileInfo(path+"\\"+files[i].ToString(), 0, ref shFI,(uint)Marshal.SizeOf(shFI), Win32.SHGFI_SMALLICON | Win32.SHGFI_ICON); 
 					System.Drawing.Icon ico = System.Drawing.Icon.FromHandle(shFI.hIcon);
 					imgLst.Images.Add(ico);
+					Win32.DestroyIcon(shFI.hIcon);
 
 					currentItem.ImageIndex=tempCount++;
 					// The Tag always holds the full name with its extension, even when the shown
@@ -1696,8 +1705,7 @@ namespace WellaNo
 			
 			}
 			// With fewer than two conflicts temp stays None. An existing file at the top level
-			// then goes to the branch that overwrites it without asking, and folders ask again on
-			// their own.
+			// is then asked about on its own, and folders ask again on their own.
 			DialogResult temp=DialogResult.None;
 			if (number>1)
 				temp=MessageBox.Show("Some files already exist. Do you want to rewrite them all (Yes) or to select manually (No)?","Question",MessageBoxButtons.YesNo,MessageBoxIcon.Question,MessageBoxDefaultButton.Button1);
@@ -1708,7 +1716,7 @@ namespace WellaNo
 				{
 					if (System.IO.File.Exists(destDirectory+"\\"+path))
 					{
-						if (temp==DialogResult.No) 
+						if (temp!=DialogResult.Yes) 
 						{
 							DialogResult mdr=MessageBox.Show("The file \""+path+"\" already exists. Do you want to rewrite it?\n","Question",MessageBoxButtons.YesNoCancel,MessageBoxIcon.Question,MessageBoxDefaultButton.Button1);
 							if (mdr==DialogResult.No) continue;	
@@ -1744,7 +1752,7 @@ namespace WellaNo
 		}
 		/// <summary>
 		/// Recreates curr\path under dest and copies the files in. Conflicts follow dialogResult:
-		/// Yes or None overwrite, and No asks per file. The answer is passed down to subfolders.
+		/// Yes overwrites, and No or None asks per file. The answer is passed down to subfolders.
 		/// Cancel or an IO error returns false, which stops all levels above.
 		/// </summary>
 		private bool CopingObjects(string path, string dest, string curr,DialogResult dialogResult)
@@ -1772,7 +1780,7 @@ namespace WellaNo
 				{
 					if (File.Exists(dest+"\\"+path+"\\"+file.Name))
 					{
-						if (dialogResult==DialogResult.No) 
+						if (dialogResult!=DialogResult.Yes) 
 						{
 							DialogResult mdr=MessageBox.Show("The file \""+file.Name+"\" already exists. Do you want to rewrite it?\n","Question",MessageBoxButtons.YesNoCancel,MessageBoxIcon.Question,MessageBoxDefaultButton.Button1);
 							if (mdr==DialogResult.No) continue;	
@@ -1967,7 +1975,7 @@ namespace WellaNo
 				{
 					if (File.Exists(dest+"\\"+path+"\\"+file.Name))
 					{
-						if (dialogResult==DialogResult.No) 
+						if (dialogResult!=DialogResult.Yes) 
 						{
 							DialogResult mdr=MessageBox.Show("The file \""+file.Name+"\" already exists. Do you want to rewrite it?\n","Question",MessageBoxButtons.YesNoCancel,MessageBoxIcon.Question,MessageBoxDefaultButton.Button1);
 							if (mdr==DialogResult.No) continue;	

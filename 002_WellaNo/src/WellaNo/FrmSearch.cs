@@ -77,7 +77,10 @@ namespace WellaNo
 			ListView lv = sender as ListView;
 			// Sorting is done only when items exist and carry LVSubItem sort keys.
 			if(lv.Items.Count == 0 || lv.Items[0].SubItems[0] as LVSubItem == null)
+			{
+				Cursor.Current = Cursors.Default;
 				return;
+			}
 			ColHeader header = (ColHeader)lv.Columns[e.Column];
 			// The direction flips on every click, so clicking the same column again reverses the
 			// order.
@@ -255,6 +258,7 @@ namespace WellaNo
 					Win32.SHGetFileInfo(dirName+"\\"+file,0,ref shinfo,(uint)Marshal.SizeOf(shinfo),Win32.SHGFI_ICON | Win32.SHGFI_SMALLICON);
 					ico = Icon.FromHandle(shinfo.hIcon);
 					imgLst.Images.Add(ico);
+					Win32.DestroyIcon(shinfo.hIcon);
 					fi = new FileInfo(dirName+"\\"+file);
 					item = new ListViewItem();
 					// The second argument is the sort key: the name, the length in bytes so Size
@@ -887,6 +891,10 @@ namespace WellaNo
 				ref SHFILEINFO psfi,
 				uint cbSizeFileInfo,
 				uint uFlags);
+
+			//the Icon belongs to the caller; the image list keeps its own copy
+			[DllImport("coredll.dll")]
+			public static extern bool DestroyIcon(IntPtr hIcon);
 		}
 
 		/// <summary>

@@ -309,8 +309,27 @@ namespace WellaNo
 
 		private void OnDataRead(IAsyncResult res)
 		{
-			int read = m_resp.GetResponseStream().EndRead(res);
-			m_fs.Write(dataBuffer, 0, read);
+			int read;
+			try
+			{
+				read = m_resp.GetResponseStream().EndRead(res);
+				// A connection that ends before the announced length was dropped.
+				if (read == 0 && pbVal < maxVal)
+					throw new IOException("The connection was closed before the whole update arrived.");
+				m_fs.Write(dataBuffer, 0, read);
+			}
+			catch (Exception ex)
+			{
+				// The partial update file is deleted, and the error is shown on the form's thread,
+				// where Download can be tapped again.
+				m_fs.Close();
+				m_fs = null;
+				m_resp.Close();
+				File.Delete(GetCurrentDirectory() + @"\update.cab");
+				pbVal = 0;
+				this.Invoke(new EventHandler(delegate { Cursor.Current=Cursors.Default; MessageBox.Show(ex.Message); }));
+				return;
+			}
 			pbVal += read;
 			prbProcess.Invoke(new EventHandler(UpdateProgressValue));
 			lProcents.Invoke(new EventHandler(UpdateProgressValue));
@@ -323,6 +342,7 @@ namespace WellaNo
 			{
 				m_fs.Close();
 				m_fs = null;
+				m_resp.Close();
 				this.Invoke(new EventHandler(AllDone));
 			}
 		}  // OnDataRead
@@ -338,7 +358,7 @@ namespace WellaNo
 		public void UpdateProgressValue(object sender, System.EventArgs e)
 		{
 			prbProcess.Value = pbVal;
-			lProcents.Text = (prbProcess.Value * 100 / prbProcess.Maximum).ToString() + " %";
+			lProcents.Text = ((long)prbProcess.Value * 100 / prbProcess.Maximum).ToString() + " %";
 			Application.DoEvents();
 		}     //  UpdateProgressValue
 		

@@ -40,19 +40,19 @@ namespace WellaNo
                         result = StringLogicalComparer.Compare(v1.ToString(), v2.ToString()) * (ascending ? 1 : -1);
                         break;
                     case "Int64":
-                        // Equal values fall back to comparing column 0 of both rows; the column-0
-                        // check ends the recursion.
+                        // Equal values fall back to comparing column 0 of both rows, which applies
+                        // the direction itself; the column-0 check ends the recursion.
                         if (((Int64)v1).CompareTo((Int64)v2) != 0 || x1.sortColumn == 0)
                             result = ((Int64)v1).CompareTo((Int64)v2) * (ascending ? 1 : -1);
                         else
-                            result = Compare(new SortWrapper(x1.sortItem, (0)), new SortWrapper(y1.sortItem, (0))) * (ascending ? 1 : -1);
+                            result = Compare(new SortWrapper(x1.sortItem, (0)), new SortWrapper(y1.sortItem, (0)));
                         break;
                     // Same column-0 tie-break as for Int64.
                     case "DateTime":
                         if (((DateTime)v1).CompareTo((DateTime)v2) != 0 || x1.sortColumn == 0)
                             result = ((DateTime)v1).CompareTo((DateTime)v2) * (ascending ? 1 : -1);
                         else
-                            result = Compare(new SortWrapper(x1.sortItem, (0)), new SortWrapper(y1.sortItem, (0))) * (ascending ? 1 : -1);
+                            result = Compare(new SortWrapper(x1.sortItem, (0)), new SortWrapper(y1.sortItem, (0)));
                         break;
                 }
                 return result;

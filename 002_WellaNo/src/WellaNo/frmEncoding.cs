@@ -395,9 +395,11 @@ namespace WellaNo
             f.Address = ".";
             f.comm = this.comm;
 
-            // On Cancel the dialog returns before Dispose is called.
             if (f.ShowDialog() == DialogResult.Cancel)
+            {
+                f.Dispose();
                 return;
+            }
 
             tbDestFolder.Text = comm.GetFullRoot(f.Address);
             f.Dispose();
@@ -653,9 +655,9 @@ namespace WellaNo
                 string tmpstr = fi.Name;
 
                 // LastIndexOf is used so a name such as "a.encr.encr" loses only the final suffix.
-                // The search pattern guarantees the suffix is present, so the index is never -1
-                // here.
-                string destpath = DestFolder + @"\" + tmpstr.Substring(0, tmpstr.LastIndexOf(".encr"));
+                // The search pattern guarantees the suffix is present, in any case, so the index
+                // is never -1 here.
+                string destpath = DestFolder + @"\" + tmpstr.Substring(0, tmpstr.LastIndexOf(".encr", StringComparison.OrdinalIgnoreCase));
 
                 b = encr.DecryptFile(fi.FullName, destpath);
 
@@ -877,7 +879,7 @@ namespace WellaNo
                         else
                         {
                             rajb_false = fi.Name;
-                            DestNewFileName = comm.GetFullIOPath2(tbDestFolder.Text) + @"\" + rajb_false.Substring(0, rajb_false.LastIndexOf(".encr"));
+                            DestNewFileName = comm.GetFullIOPath2(tbDestFolder.Text) + @"\" + rajb_false.Substring(0, rajb_false.LastIndexOf(".encr", StringComparison.OrdinalIgnoreCase));
 
                             bool b = encr.DecryptFile(fi.FullName, DestNewFileName);
 

@@ -91,9 +91,8 @@ namespace WellaNo
 			{
 			try
 				{
-				StreamReader sr = new StreamReader(FullFilePath);
-				tbEditor.Text	= sr.ReadToEnd();							//слава Богу оно читает все!
-				sr.Close();
+				using ( StreamReader sr = new StreamReader(FullFilePath) )
+					tbEditor.Text	= sr.ReadToEnd();							//слава Богу оно читает все!
 				}
 			catch (IOException se)
 				{
@@ -118,9 +117,8 @@ namespace WellaNo
 			try
 				{
 				// append is false, so an existing file is replaced, not extended.
-				StreamWriter sw = new StreamWriter(FullFilePath, false);
-				sw.Write(tbEditor.Text);
-				sw.Close();
+				using ( StreamWriter sw = new StreamWriter(FullFilePath, false) )
+					sw.Write(tbEditor.Text);
 				}
 			catch ( IOException e )
 				{
@@ -146,8 +144,8 @@ namespace WellaNo
 			{
 			// Find next starts one past the current selection so the match already selected is
 			// skipped. With "abcabc" and "bc" selected at 1, the search resumes at 2 and finds 4.
-			// The search never wraps back to the start.
-			int			index	= next ? tbEditor.SelectionStart + 1 : tbEditor.SelectionStart;
+			// The search never wraps back to the start; from the end of the text it finds nothing.
+			int			index	= next ? Math.Min(tbEditor.SelectionStart + 1, tbEditor.TextLength) : tbEditor.SelectionStart;
 			// Both sides are lowered, so matching ignores case.
 			index		= tbEditor.Text.ToLower().IndexOf(findLetters.ToLower(), index);
 			if ( index == -1 )
@@ -224,7 +222,8 @@ namespace WellaNo
 			{
 			// Width - 1 and Height - 1 keep the 1-pixel border inside the panel: a 78-wide panel
 			// has pixels 0 to 77.
-			e.Graphics.DrawRectangle(new Pen(Color.Black, 1), 0, 0, pTools.Width - 1, pTools.Height - 1);
+			using ( Pen pen = new Pen(Color.Black, 1) )
+				e.Graphics.DrawRectangle(pen, 0, 0, pTools.Width - 1, pTools.Height - 1);
 			}
 
 
@@ -397,14 +396,16 @@ namespace WellaNo
 				findLetters			= "";
 				miFindNext.Enabled	= false;
 				}
-			findLetters				= frm.FolderName;
+			else
+				findLetters			= frm.FolderName;
 			frm.Dispose();
 
 			inputPanel.Enabled = et == EditorTypes.VIEW ? false : true;
 
 			// Find next stays enabled only while the last search found something. Once the end is
-			// reached, it stays off until a new Find succeeds.
-			miFindNext.Enabled		= Find(false);
+			// reached, it stays off until a new Find succeeds. After Cancel, or with no letters,
+			// nothing is searched.
+			miFindNext.Enabled		= findLetters != "" && Find(false);
 			}
 
 		private void miFindNext_Click(object sender, System.EventArgs e)
@@ -434,6 +435,7 @@ namespace WellaNo
 				tbEditor.Font		= new Font(frm.font.Name, frm.font.Size, frm.font.Style);
 				inputPanel.Enabled	= et == EditorTypes.VIEW ? false : true;
 				}
+			frm.Dispose();
 			}
 
 		private void miClose_Click(object sender, System.EventArgs e)
@@ -462,7 +464,11 @@ namespace WellaNo
 				frm.FolderName		= "file_name.txt";
 				frm.lCaption		= "Enter file's name and extension";
 				frm.createUpdate	= true;
-				if ( frm.ShowDialog() == DialogResult.Cancel ) return;
+				if ( frm.ShowDialog() == DialogResult.Cancel )
+					{
+					frm.Dispose();
+					return;
+					}
 				fileName			= frm.FolderName;
 				frm.Dispose();
 

@@ -442,7 +442,8 @@ namespace WellaNo
 
 		/// <summary>
 		/// Applies the flags to the folder, its files, then recurses into each subfolder; an
-		/// IOException anywhere stops the walk, leaving earlier objects already changed.
+		/// IOException or a refused access anywhere stops the walk, leaving earlier objects already
+		/// changed.
 		/// </summary>
 		private void ChangeNestedObject(string Folder)
 		{
@@ -484,12 +485,16 @@ namespace WellaNo
 				}
 				else
 					return;
-				// Reached only after every change succeeded; on an IOException the dialog stays
-				// open for another try.
+				// Reached only after every change succeeded; on an IOException or a refused access
+				// the dialog stays open for another try.
 				DialogResult=DialogResult.OK;
 				Close();
 			}
 			catch(IOException ex)
+			{
+				MessageBox.Show("Process failed: "+ex.Message,"Error",MessageBoxButtons.OK,MessageBoxIcon.Exclamation,MessageBoxDefaultButton.Button1);
+			}
+			catch(UnauthorizedAccessException ex)
 			{
 				MessageBox.Show("Process failed: "+ex.Message,"Error",MessageBoxButtons.OK,MessageBoxIcon.Exclamation,MessageBoxDefaultButton.Button1);
 			}

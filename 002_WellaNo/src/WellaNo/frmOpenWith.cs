@@ -14,6 +14,10 @@ namespace WellaNo
         private class Win32 {
             [DllImport("coredll.dll")]
             public static extern IntPtr SHGetFileInfo(string pszPath, uint dwFileAttributes, ref SHFILEINFO psfi, uint cbSizeFileInfo, uint uFlags);
+            // The icon that SHGetFileInfo gives belongs to the caller. An image list keeps its own
+            // copy, so the icon is destroyed once it is added.
+            [DllImport("coredll.dll")]
+            public static extern bool DestroyIcon(IntPtr hIcon);
 
             public const uint SHGFI_ICON = 0x000000100;     // get icon
             public const uint SHGFI_LARGEICON = 0x000000000;    // get large icon
@@ -109,13 +113,13 @@ namespace WellaNo
                     appsimple = FullIOPath(tvMain.SelectedNode.FullPath) + ".exe";
                 }
                 // Если 1-й метод выбора - память, и выбрана какая-либо программа
-                if (IsMemoryMethod && tcSelectMethod.SelectedIndex == 0 && !IsManualMethod)
+                if (IsMemoryMethod && !IsManualMethod)
                 {
                     strAppPath = appfull;
                 }
                 else
                 // Если 2-й метод выбора - вручную и выбрана какая-либо программа
-                if (!IsMemoryMethod && tcSelectMethod.SelectedIndex == 1 && IsManualMethod)
+                if (!IsMemoryMethod && IsManualMethod)
                 {
                     strAppPath = appsimple;
                     if (!File.Exists(strAppPath))
@@ -192,11 +196,12 @@ namespace WellaNo
                 Array.Sort(names, nc);
                 foreach (string n in names) {
                     // The same SHFILEINFO is reused for every file, so a failed lookup leaves the
-                    // previous file's icon handle in it.
+                    // previous file's icon handle, already destroyed, in it.
                     Win32.SHGetFileInfo((string)n, 0, ref shinfo, (uint)Marshal.SizeOf(shinfo), Win32.SHGFI_ICON | Win32.SHGFI_SMALLICON);
 
                     ico = Icon.FromHandle(shinfo.hIcon);
                     imageListMemoryProgramms.Images.Add(ico);
+                    Win32.DestroyIcon(shinfo.hIcon);
                     lvi = new ListViewItem();
                     lvi.Tag = n;
                     lvi.SubItems[0] = new LVSubItem(Path.GetFileNameWithoutExtension(n), Path.GetFileNameWithoutExtension(n), 1);
@@ -252,8 +257,8 @@ namespace WellaNo
                 stopLoading = false;
                 tbFileName.Text = strFileName;
                 FillTreeView();
-                FillProgrammList();
                 stopLoading = true;
+                FillProgrammList();
             }
             catch {
                 ;
@@ -349,13 +354,13 @@ namespace WellaNo
                 else {
                     files_list = Files(FullIOPath_tn + @"\" + s.Remove(0, s.LastIndexOf(@"\") + 1));
                     foreach (string f1 in files_list) {
-                        // Throws on a file name without a dot, because LastIndexOf returns -1.
-                        new_tn = new TreeNode(f1.Substring(0, f1.LastIndexOf(@".")));
+                        new_tn = new TreeNode(Path.GetFileNameWithoutExtension(f1));
                         Win32.SHGetFileInfo(FullIOPath_tn + @"\" +
                                             s.Remove(0, s.LastIndexOf(@"\") + 1) + @"\" + f1,
                                             0, ref shinfo, (uint)Marshal.SizeOf(shinfo), Win32.SHGFI_ICON | Win32.SHGFI_SMALLICON);
                         ico = Icon.FromHandle(shinfo.hIcon);
                         imageList.Images.Add(ico);
+                        Win32.DestroyIcon(shinfo.hIcon);
                         // Each file gets its own icon in the image list, so icnIndex grows for the
                         // lifetime of the form and is never reset.
                         new_tn.ImageIndex = icnIndex++;
@@ -371,11 +376,12 @@ namespace WellaNo
             {
                 foreach (string f1 in files_list)
                 {
-                    new_tn = new TreeNode(f1.Substring(0, f1.LastIndexOf(@".")));
+                    new_tn = new TreeNode(Path.GetFileNameWithoutExtension(f1));
                     Win32.SHGetFileInfo(FullIOPath_tn + @"\" + f1,
                                         0, ref shinfo, (uint)Marshal.SizeOf(shinfo), Win32.SHGFI_ICON | Win32.SHGFI_SMALLICON);
                     ico = Icon.FromHandle(shinfo.hIcon);
                     imageList.Images.Add(ico);
+                    Win32.DestroyIcon(shinfo.hIcon);
                     new_tn.ImageIndex = icnIndex++;
                     new_tn.SelectedImageIndex = icnIndex - 1;
                     tn.Nodes.Add(new_tn);
@@ -383,8 +389,8 @@ namespace WellaNo
                 tn.Expand();
             }
 
-            // Only the last icon created is disposed; the earlier ones stay referenced by the
-            // image list.
+            // Only the last icon created is disposed; each icon's handle is destroyed once the
+            // image list has its copy.
             if (ico != null)
                 ico.Dispose();
         }

@@ -35,6 +35,10 @@ namespace WellaNo
 			   ref SHFILEINFO psfi,	// pointer to file info
 			   uint cbSizeFileInfo,   // size of psfi
 			   uint uFlags);		// flags
+
+			// The icon belongs to the caller; the image list keeps its own copy.
+			[DllImport("coredll.dll")]
+			public static extern bool DestroyIcon(IntPtr hIcon);
 		}
 		#endregion
 
@@ -756,6 +760,7 @@ namespace WellaNo
 
 					ico=Icon.FromHandle(shfi.hIcon); 
 					imageList.Images.Add(ico);
+					Win32.DestroyIcon(shfi.hIcon);
 					item.ImageIndex=j++;
 
 					lvFiles.Items.Add(item);
@@ -1275,17 +1280,18 @@ namespace WellaNo
 			try
 			{
 				// The temporary subfolder sits inside the working folder, so the moves stay on one
-				// volume. A failure here is only reported, and the moves below then fail one by
-				// one with their own messages.
+				// volume. A failure here is reported, and no file is renamed.
 				Directory.CreateDirectory(this.Address+@"\phpv_temp_folder");
 			}
 			catch(IOException ioexc)
 			{
 				MessageBox.Show(ioexc.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				return;
 			}
 			catch(Exception exc)
 			{
 				MessageBox.Show(exc.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				return;
 			}
 			// перемещение файлов
 			for(int i=0;i<al.Count;i++)

@@ -855,11 +855,14 @@ namespace WellaNo
                 this.dirSize = br.ReadBoolean();
                 this.cbFilenameExtension.Checked = br.ReadBoolean();
                 // The stored count comes from the buttons present when the file was saved and fits
-                // in one byte.
+                // in one byte. The mappings are kept for the buttons listed now; a button added
+                // since then gets its default, as in InitSettings.
                 int buttonCount = br.ReadByte();
-                this.hwButtons = new byte[buttonCount];
-                this.hwButtons = br.ReadBytes(buttonCount);
-                this.hwButtonsTmp = new byte[buttonCount];
+                byte[] saved = br.ReadBytes(buttonCount);
+                this.hwButtons = new byte[this.hwButtonNames.Count];
+                for (short i = 0; i < this.hwButtons.Length; i++)
+                    this.hwButtons[i] = i < saved.Length ? saved[i] : (byte)i;
+                this.hwButtonsTmp = new byte[this.hwButtons.Length];
                 this.cbHardwareBtnsEnabled.Checked = br.ReadBoolean();
                 this.rbUpper_List.Checked = br.ReadBoolean();
                 // Each radio pair is set explicitly, so exactly one of List/Details and one of
@@ -966,7 +969,7 @@ namespace WellaNo
                 item.SubItems.Add("");
                 this.lvButtonsView.Items.Add(item);
             }
-
+            rk.Close();
         }
         #endregion
 
