@@ -26,5 +26,5 @@ mono "$top/stubs/UpdateService/bin/Debug/net48/UpdateService.exe" "$port" ${WELL
 trap "kill $!" EXIT
 cd "$dev/root"
 export MONO_IOMAP=all MONO_REGISTRY_PATH="$dev/registry" http_proxy="http://127.0.0.1:$port" XENVIRONMENT="$top/stubs/device-screen.Xresources"
-exe="$top/002_WellaNo/bin/Debug/net48/WellaNo.exe"
+exe="$top/WellaNo/bin/Debug/net48/WellaNo.exe"
 if [ -n "${DISPLAY:-}" ]; then mono "$exe"; else xvfb-run -a -s "-screen 0 480x640x24" mono "$exe"; fi
