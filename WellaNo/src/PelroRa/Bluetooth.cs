@@ -28,6 +28,7 @@ namespace PelroRa
     private static readonly Guid ObexObjectPush = new Guid(0x1105, 0x0000, 0x1000, 0x80, 0x00, 0x00, 0x80, 0x5F, 0x9B, 0x34, 0xFB);
 
     private const AddressFamily AddressFamilyBluetooth = (AddressFamily)32;
+    private const ProtocolType ProtocolTypeRfcomm = (ProtocolType)3;
 
     private const byte OBEX_PUT = 0x02;
     private const byte OBEX_PUT_FINAL = 0x82;
@@ -147,15 +148,15 @@ namespace PelroRa
           DeviceInfo di = new DeviceInfo();
           di.deviceName = queryDataNext.szServiceInstanceName;
 
-          // The value at offset 8 is used below as the address of the socket address bytes. The
-          // value at 12 is used as their count.
-          int length = Marshal.ReadInt32(queryDataNext.lpcsaBuffer, 8);
+          // The value at offset 8 is the address of the socket address bytes. The value at 12 is
+          // their count.
+          int addr = Marshal.ReadInt32(queryDataNext.lpcsaBuffer, 8);
           int addrSize = Marshal.ReadInt32(queryDataNext.lpcsaBuffer, 12);
 
           di.sockAddr = new System.Net.SocketAddress(AddressFamily.Unspecified, addrSize);
 
           for (int i = 0; i < addrSize; i++)
-            di.sockAddr[i] = Marshal.ReadByte((IntPtr)length, i);
+            di.sockAddr[i] = Marshal.ReadByte((IntPtr)addr, i);
 
           // Only addresses whose first byte matches AddressFamilyBluetooth get deviceAddr, from
           // bytes 8 to 13. Others are still listed, with deviceAddr left null.
@@ -263,7 +264,7 @@ namespace PelroRa
       Socket sock = null;
       try
       {
-        sock = new Socket(AddressFamilyBluetooth, SocketType.Stream, ProtocolType.Ggp);
+        sock = new Socket(AddressFamilyBluetooth, SocketType.Stream, ProtocolTypeRfcomm);
         BluetoothEndPoint localpt = new BluetoothEndPoint(di.deviceAddr, ObexObjectPush);
         sock.Connect(localpt);
       }

@@ -21,7 +21,7 @@ namespace PelroRa
 		private System.Windows.Forms.ProgressBar pbCurrent;
 		private System.Windows.Forms.Label lCurrent;
 		private System.Windows.Forms.Button bCancel;
-		private System.Windows.Forms.Timer timerIrda;
+		private System.Windows.Forms.Timer timerSending;
 		private System.Windows.Forms.ListView lvDevices;
 		private System.Windows.Forms.ImageList imageList;
 		#endregion
@@ -56,7 +56,7 @@ namespace PelroRa
 				this.pbCurrent = new System.Windows.Forms.ProgressBar();
 				this.lCurrent = new System.Windows.Forms.Label();
 				this.bCancel = new System.Windows.Forms.Button();
-				this.timerIrda = new System.Windows.Forms.Timer();
+				this.timerSending = new System.Windows.Forms.Timer();
 				this.lvDevices = new System.Windows.Forms.ListView();
 				this.imageList = new System.Windows.Forms.ImageList();
 				this.SuspendLayout();
@@ -172,9 +172,9 @@ namespace PelroRa
 				this.bCancel.Click += new System.EventHandler(this.bCancel_Click);
 				
 				//
-				// timerIrda
+				// timerSending
 				//
-				this.timerIrda.Tick += new System.EventHandler(this.timerIrda_Tick);
+				this.timerSending.Tick += new System.EventHandler(this.timerSending_Tick);
 				
 				//
 				// lvDevices
@@ -383,7 +383,7 @@ namespace PelroRa
 					thread = new Thread(ts);
 					thread.Start();
 				}
-				timerIrda.Enabled = true;
+				timerSending.Enabled = true;
 			}
 		}
 		
@@ -392,7 +392,7 @@ namespace PelroRa
 		/// progress controls change, so the worker never touches the UI. Stops once General reaches
 		/// 100 or IsError is set, then restores the send controls.
 		/// </summary>
-		private void timerIrda_Tick(object sender, System.EventArgs e)
+		private void timerSending_Tick(object sender, System.EventArgs e)
 		{
 			if (IrDA) {
 				
@@ -405,7 +405,7 @@ namespace PelroRa
 				lPrGeneral.Refresh();
 				lPrCurrent.Refresh();
 				if (irdaClass.General == 100 || irdaClass.IsError) {
-					timerIrda.Enabled = false;
+					timerSending.Enabled = false;
 					lGeneral.Visible = lCurrent.Visible = lPrGeneral.Visible = lPrCurrent.Visible = pbGeneral.Visible = pbCurrent.Visible = bCancel.Visible = false;
 					bSend.Enabled = true;
 					lvDevices.Enabled = true;
@@ -421,7 +421,7 @@ namespace PelroRa
 				lPrGeneral.Refresh();
 				lPrCurrent.Refresh();
 				if (bthClass.General == 100 || bthClass.IsError) {
-					timerIrda.Enabled = false;
+					timerSending.Enabled = false;
 					lGeneral.Visible = lCurrent.Visible = lPrGeneral.Visible = lPrCurrent.Visible = pbGeneral.Visible = pbCurrent.Visible = bCancel.Visible = false;
 					bSend.Enabled = true;
 					lvDevices.Enabled = true;

@@ -281,7 +281,7 @@ namespace WellaNo
 				}
 			}
 			
-			bool def, important;
+			bool onFlashDrive, rootOnFlashDrive;
             files = Directory.GetDirectories(dirName);
 			// Each subfolder's path is joined to dirName, as the file paths are.
 			for(i=0;i<files.Length;i++)
@@ -290,31 +290,31 @@ namespace WellaNo
 			numComp = new NumericComparer();
 			Array.Sort(files,numComp);
 			ArrayList tmpNames = new ArrayList(files);
-			important = false;
+			rootOnFlashDrive = false;
 			// A root under a flash drive path (".\" + drive) marks this search as inside that
 			// drive.
 			foreach(string drive in com.FlashDrives)
 			{
 				if(root.ToLower().IndexOf(".\\"+drive.ToLower()) == 0)
 				{
-					important = true;
+					rootOnFlashDrive = true;
 					break;
 				}
 			}
 			foreach(string tmpName in tmpNames)
 			{
-				def = false;
+				onFlashDrive = false;
 				foreach(string drive in com.FlashDrives)
 				{
 					if(tmpName.ToLower().IndexOf(".\\"+drive.ToLower()) == 0)
 					{
-						def = true;
+						onFlashDrive = true;
 						break;
 					}
 				}
 				// When searching from the current root outside a flash drive, subfolders that are
 				// flash drives are skipped. In everywhere mode they are searched.
-				if(rbFromCurrent.Checked && !important && def)
+				if(rbFromCurrent.Checked && !rootOnFlashDrive && onFlashDrive)
 					continue;
 				SearchFiles(tmpName);
 			}

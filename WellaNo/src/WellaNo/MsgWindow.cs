@@ -6,11 +6,11 @@ namespace WellaNo
   {
     public const int WM_HOTKEY = 0x0312;
 
-    frmMain example;
+    frmMain mainForm;
 
-    public MsgWindow(frmMain example)
+    public MsgWindow(frmMain mainForm)
     {
-      this.example = example;
+      this.mainForm = mainForm;
     }
 
     protected override void WndProc(ref Message msg)
@@ -20,7 +20,7 @@ namespace WellaNo
         // Passes the hotkey id from WParam to the main form. Other messages take the default
         // handling.
         case WM_HOTKEY:
-          example.ButtonPressed(msg.WParam.ToInt32());
+          mainForm.ButtonPressed(msg.WParam.ToInt32());
           break;
         default:
           base.WndProc(ref msg);

@@ -848,7 +848,7 @@ namespace WellaNo
             else
             {
                 System.Windows.Forms.ListViewItem lvi;
-                string rajb_false = "";
+                string encryptedName = "";
                 foreach (string item in alObjects)
                 {
                     current++;
@@ -878,8 +878,8 @@ namespace WellaNo
                         }
                         else
                         {
-                            rajb_false = fi.Name;
-                            DestNewFileName = comm.GetFullIOPath2(tbDestFolder.Text) + @"\" + rajb_false.Substring(0, rajb_false.LastIndexOf(".encr", StringComparison.OrdinalIgnoreCase));
+                            encryptedName = fi.Name;
+                            DestNewFileName = comm.GetFullIOPath2(tbDestFolder.Text) + @"\" + encryptedName.Substring(0, encryptedName.LastIndexOf(".encr", StringComparison.OrdinalIgnoreCase));
 
                             bool b = encr.DecryptFile(fi.FullName, DestNewFileName);
 

@@ -40,7 +40,7 @@ namespace WellaNo
 		private System.Windows.Forms.MenuItem		miSeparator4;
 		private string								fileName;
 		private string								filePath;
-		private EditorTypes							et;
+		private EditorTypes							editorType;
 		private System.Windows.Forms.MenuItem		miSeparator1;
 		private System.Windows.Forms.MenuItem		miSave;
 		private System.ComponentModel.IContainer	components					= null;
@@ -67,7 +67,7 @@ namespace WellaNo
 
 		public EditorTypes EditorType
 			{
-			set { et = value; }
+			set { editorType = value; }
 			}
 
 		public string Caption
@@ -165,7 +165,7 @@ namespace WellaNo
 		private void frmFileEditor_Load(object sender, System.EventArgs e)
 			{
 			this.Text = strCaption;
-			switch ( et )
+			switch ( editorType )
 				{
 				case EditorTypes.EDIT:
 				FileInfo	fi = new FileInfo(FullFilePath);
@@ -186,7 +186,7 @@ namespace WellaNo
 					if ( ! t )
 						{
 						MessageBox.Show("You can't edit this file, because it is meant only for reading.", "Attention", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
-						et					= EditorTypes.VIEW;
+						editorType					= EditorTypes.VIEW;
 						tbEditor.ReadOnly	= true;
 						}
 					else
@@ -238,7 +238,7 @@ namespace WellaNo
 			if ( Screen.PrimaryScreen.Bounds.Width <= Screen.PrimaryScreen.Bounds.Height )		//портретная ориентация
 				{
 				tbEditor.Location	= new Point(4, 4);
-				if ( et == EditorTypes.VIEW )
+				if ( editorType == EditorTypes.VIEW )
 					{
 					tbEditor.Size	= new Size(430, 529);
 					inputPanel.Enabled = false;
@@ -278,7 +278,7 @@ namespace WellaNo
 			else
 				{
 				tbEditor.Location	= new Point(4, 4);
-				if ( et == EditorTypes.VIEW )
+				if ( editorType == EditorTypes.VIEW )
 					{
 					tbEditor.Size	= new Size(552, 369);
 					inputPanel.Enabled = false;
@@ -330,11 +330,11 @@ namespace WellaNo
 		/// </summary>
 		private void miMenu_Popup(object sender, System.EventArgs e)
 			{
-			miCopy.Enabled	= tbEditor.SelectionLength > 0 && et != EditorTypes.VIEW;
-			miCut.Enabled	= tbEditor.SelectionLength > 0 && et != EditorTypes.VIEW;
-			miPaste.Enabled	= Clipboard.GetDataObject().GetDataPresent(DataFormats.Text) && et != EditorTypes.VIEW;
-			miUndo.Enabled	= tbEditor.CanUndo && et != EditorTypes.VIEW;
-			miSave.Enabled	= et != EditorTypes.VIEW;
+			miCopy.Enabled	= tbEditor.SelectionLength > 0 && editorType != EditorTypes.VIEW;
+			miCut.Enabled	= tbEditor.SelectionLength > 0 && editorType != EditorTypes.VIEW;
+			miPaste.Enabled	= Clipboard.GetDataObject().GetDataPresent(DataFormats.Text) && editorType != EditorTypes.VIEW;
+			miUndo.Enabled	= tbEditor.CanUndo && editorType != EditorTypes.VIEW;
+			miSave.Enabled	= editorType != EditorTypes.VIEW;
 			}
 
 		private void miCopy_Click(object sender, System.EventArgs e)
@@ -400,7 +400,7 @@ namespace WellaNo
 				findLetters			= frm.FolderName;
 			frm.Dispose();
 
-			inputPanel.Enabled = et == EditorTypes.VIEW ? false : true;
+			inputPanel.Enabled = editorType == EditorTypes.VIEW ? false : true;
 
 			// Find next stays enabled only while the last search found something. Once the end is
 			// reached, it stays off until a new Find succeeds. After Cancel, or with no letters,
@@ -429,11 +429,11 @@ namespace WellaNo
 			// mode except VIEW.
 			inputPanel.Enabled		= false;
 			if ( frm.ShowDialog() == DialogResult.Cancel )
-				inputPanel.Enabled = et == EditorTypes.VIEW ? false : true;
+				inputPanel.Enabled = editorType == EditorTypes.VIEW ? false : true;
 			else
 				{
 				tbEditor.Font		= new Font(frm.font.Name, frm.font.Size, frm.font.Style);
-				inputPanel.Enabled	= et == EditorTypes.VIEW ? false : true;
+				inputPanel.Enabled	= editorType == EditorTypes.VIEW ? false : true;
 				}
 			frm.Dispose();
 			}
@@ -444,7 +444,7 @@ namespace WellaNo
 			// edit that keeps the length unchanged (10 characters before and after) closes without
 			// asking. Answering Yes hands over to Save, which closes the form only if the save
 			// succeeds.
-			if ( prevFileLength != tbEditor.TextLength && et != EditorTypes.VIEW )
+			if ( prevFileLength != tbEditor.TextLength && editorType != EditorTypes.VIEW )
 				if ( MessageBox.Show("The file content was modified. Do you want to save file before exit editing?", "Question", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes )
 					{
 					miSave_Click(sender, e);
@@ -457,7 +457,7 @@ namespace WellaNo
 
 		private void miSave_Click(object sender, System.EventArgs e)
 			{
-			if ( et == EditorTypes.CREATE )
+			if ( editorType == EditorTypes.CREATE )
 				{
 				frmCreateUpdate frm	= new frmCreateUpdate();
 				frm.dlgTitle		= "File's name and extesion";
@@ -494,25 +494,25 @@ namespace WellaNo
 		/// </summary>
 		private void pbCopy_Click(object sender, System.EventArgs e)
 			{
-			if ( tbEditor.SelectionLength > 0 && et != EditorTypes.VIEW )
+			if ( tbEditor.SelectionLength > 0 && editorType != EditorTypes.VIEW )
 				Clipboard.SetDataObject(tbEditor.SelectedText);
 			}
 
 		private void pbCut_Click(object sender, System.EventArgs e)
 			{
-			if ( tbEditor.SelectionLength > 0 && et != EditorTypes.VIEW )
+			if ( tbEditor.SelectionLength > 0 && editorType != EditorTypes.VIEW )
 				miCut_Click(sender, e);
 			}
 
 		private void pbPaste_Click(object sender, System.EventArgs e)
 			{
-			if ( Clipboard.GetDataObject().GetDataPresent(DataFormats.Text) && et != EditorTypes.VIEW )
+			if ( Clipboard.GetDataObject().GetDataPresent(DataFormats.Text) && editorType != EditorTypes.VIEW )
 				miPaste_Click(sender, e);
 			}
 
 		private void pbUndo_Click(object sender, System.EventArgs e)
 			{
-			if ( tbEditor.CanUndo && et != EditorTypes.VIEW )
+			if ( tbEditor.CanUndo && editorType != EditorTypes.VIEW )
 				tbEditor.Undo();
 			}
 

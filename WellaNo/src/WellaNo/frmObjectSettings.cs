@@ -333,7 +333,7 @@ namespace WellaNo
 			this.Name = "frmObjectSettings";
 			this.Text = "Object details";
 			this.Resize += new System.EventHandler(this.frmObjectSettings_Resize);
-			this.Load += new System.EventHandler(this.frmAttributes_Load);
+			this.Load += new System.EventHandler(this.frmObjectSettings_Load);
 			this.pMainTab.ResumeLayout(false);
 			this.ResumeLayout(false);
 		}
@@ -512,7 +512,7 @@ namespace WellaNo
 		/// Fills the fields from path and sets each checkbox to the object's current flag, so
 		/// saving without edits writes nothing.
 		/// </summary>
-		private void frmAttributes_Load(object sender, System.EventArgs e)
+		private void frmObjectSettings_Load(object sender, System.EventArgs e)
 		{
 			this.tbObjectName.BackColor=Color.FromArgb(221,255,211);
 			FileAttributes Attributes;
