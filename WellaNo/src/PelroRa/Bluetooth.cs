@@ -78,7 +78,7 @@ namespace PelroRa
       devices = new ArrayList();
 
       Win32.RadioMode mode;
-      int GetErr = Win32.BthGetMode(out mode);
+      Win32.BthGetMode(out mode);
       // Only when the radio starts off does the user get asked about turning it off afterwards.
       // SetBthOff acts on that answer.
       if (mode == Win32.RadioMode.OFF)
@@ -249,7 +249,7 @@ namespace PelroRa
         return false;
       }
 
-      DeviceInfo di = (DeviceInfo)devices[DeviceID]; ;
+      DeviceInfo di = (DeviceInfo)devices[DeviceID];
 
       Win32.WSAData wsaData;
       UInt16 wVersionRequested = 0x0202;

@@ -125,7 +125,7 @@ namespace PelroRa
          foreach(IrDADeviceInfo info in irdaDevices)
          {
             LVI=new ListViewItem();
-            LVI.Text = (string)info.DeviceName;
+            LVI.Text = info.DeviceName;
             LVI.ImageIndex=0;
             lv.Items.Add(LVI);
          }
@@ -181,9 +181,7 @@ namespace PelroRa
             return false;
          }
 
-         object ObjRes = new PelroRa.Win32.IAS_QUERY();
-         ObjRes = PelroRa.Win32.CharArrayToStructure(CharArr, typeof(PelroRa.Win32.IAS_QUERY));
-         iasq = (PelroRa.Win32.IAS_QUERY)ObjRes;
+         iasq = (PelroRa.Win32.IAS_QUERY)PelroRa.Win32.CharArrayToStructure(CharArr, typeof(PelroRa.Win32.IAS_QUERY));
 
            PelroRa.Win32.closesocket(s);
          PelroRa.Win32.WSACleanup();
@@ -268,7 +266,7 @@ namespace PelroRa
               }
 
               mystream = fileinfo.OpenRead();
-              datalength = (long)mystream.Length;
+              datalength = mystream.Length;
               iCurrent = 0;
 
               #region "Send File Header and More Info"

@@ -141,7 +141,7 @@ namespace WellaNo
 			fileExtention=true;
 			// The device name is the host name. A panel whose current folder equals this name is
 			// showing the device list, not a real folder.
-			deviceName=Dns.GetHostName().ToString();
+			deviceName=Dns.GetHostName();
 		}
 		/// <summary>
 		/// Конструктор копии
@@ -715,7 +715,7 @@ namespace WellaNo
 					currentItem =new ListViewItem();
 					currentItem.ForeColor=Color.Navy;
 					currentItem.ImageIndex=tempCount;
-					currentItem.SubItems[0]=new LVSubItem(dirs[i].ToString(),dirs[i].ToString(),(byte)0);
+					currentItem.SubItems[0]=new LVSubItem(dirs[i].ToString(),dirs[i].ToString(),0);
 					currentItem.Tag=dirs[i].ToString();
 					if (lvF.View==System.Windows.Forms.View.Details)
 					{
@@ -753,7 +753,7 @@ namespace WellaNo
 					currentItem =new ListViewItem();
 					currentItem.ForeColor=Color.Navy;
 					currentItem.ImageIndex=tempCount;
-					currentItem.SubItems[0]=new LVSubItem(dirs[i].ToString(),dirs[i].ToString(),(byte)0);
+					currentItem.SubItems[0]=new LVSubItem(dirs[i].ToString(),dirs[i].ToString(),0);
 					currentItem.Tag=dirs[i].ToString();
 					if (lvS.View==System.Windows.Forms.View.Details)
 					{
@@ -1109,7 +1109,7 @@ namespace WellaNo
 			for(short i=0;i<flashDrive.Count;i++)
 			{
 				tempItem=new ListViewItem();
-				tempItem.SubItems[0]=new LVSubItem(flashDrive[i].ToString(),null,(byte)0);
+				tempItem.SubItems[0]=new LVSubItem(flashDrive[i].ToString(),null,0);
 				tempItem.Tag=flashDrive[i].ToString();
 				tempItem.ForeColor=Color.DarkRed;
 				tempItem.ImageIndex=0;
@@ -1399,7 +1399,7 @@ namespace WellaNo
 			}
 			catch(Exception ex)
 			{
-				MessageBox.Show("Process failed: "+ex.Message.ToString(), "Error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+				MessageBox.Show("Process failed: "+ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 				return false;
 			}
 			return flag;
@@ -1425,7 +1425,7 @@ namespace WellaNo
 				{
 					// The attribute text contains "readonly" only when that flag is set, so
 					// subtracting 1 clears just the ReadOnly bit.
-					if (((string)(fi.Attributes).ToString()).ToLower().IndexOf("readonly")!=-1)
+					if (fi.Attributes.ToString().ToLower().IndexOf("readonly")!=-1)
 					{
 						if (MessageBox.Show("Do you really want to delete the file with the attribute only for reading?","Attention",MessageBoxButtons.YesNo,MessageBoxIcon.Question,MessageBoxDefaultButton.Button2)==DialogResult.No) return false;
 						fi.Attributes=fi.Attributes-1;
@@ -1441,7 +1441,7 @@ namespace WellaNo
 				DirectoryInfo di=new DirectoryInfo(currentDirectory);
 				if (di.Exists)
 				{
-					if (((string)(di.Attributes).ToString()).ToLower().IndexOf("readonly")!=-1)
+					if (di.Attributes.ToString().ToLower().IndexOf("readonly")!=-1)
 					{
 						if (MessageBox.Show("Do you really want to delete this folder recursively that is only for reading?","Attention",MessageBoxButtons.YesNo,MessageBoxIcon.Question,MessageBoxDefaultButton.Button2)==DialogResult.No) return false;
 						di.Attributes=di.Attributes-1;
@@ -1476,7 +1476,7 @@ namespace WellaNo
 				FileInfo fi=new FileInfo(currentDirectory);
 				if (fi.Exists)
 				{
-					if (((string)(fi.Attributes).ToString()).ToLower().IndexOf("readonly")!=-1)
+					if (fi.Attributes.ToString().ToLower().IndexOf("readonly")!=-1)
 					{
 						fi.Attributes=fi.Attributes-1;
 					}
@@ -1486,7 +1486,7 @@ namespace WellaNo
 				DirectoryInfo di=new DirectoryInfo(currentDirectory);
 				if (di.Exists)
 				{
-					if (((string)(di.Attributes).ToString()).ToLower().IndexOf("readonly")!=-1)
+					if (di.Attributes.ToString().ToLower().IndexOf("readonly")!=-1)
 					{
 						di.Attributes=di.Attributes-1;
 					}
@@ -1511,7 +1511,7 @@ namespace WellaNo
 				FileInfo fi=new FileInfo(path);
 				if (fi.Exists)
 				{
-					if (((string)(fi.Attributes).ToString()).ToLower().IndexOf("readonly")!=-1)
+					if (fi.Attributes.ToString().ToLower().IndexOf("readonly")!=-1)
 					{
 						fi.Attributes=fi.Attributes-1;
 					}
@@ -1521,7 +1521,7 @@ namespace WellaNo
 				DirectoryInfo di=new DirectoryInfo(path);
 				if (di.Exists)
 				{
-					if (((string)(di.Attributes).ToString()).ToLower().IndexOf("readonly")!=-1)
+					if (di.Attributes.ToString().ToLower().IndexOf("readonly")!=-1)
 					{
 						di.Attributes=di.Attributes-1;
 					}

@@ -65,9 +65,9 @@ namespace WellaNo
 			InitializeComponent();
 			cbSizeOption.SelectedIndex = 0;
 			cbTimeOptions.SelectedIndex = 0;
-			lvResult.Columns.Add((ColHeader)new ColHeader("Object",300,HorizontalAlignment.Left,true));
-			lvResult.Columns.Add((ColHeader)new ColHeader("Size",140,HorizontalAlignment.Left,true));
-			lvResult.Columns.Add((ColHeader)new ColHeader("Root",500,HorizontalAlignment.Left,true));
+			lvResult.Columns.Add(new ColHeader("Object",300,HorizontalAlignment.Left,true));
+			lvResult.Columns.Add(new ColHeader("Size",140,HorizontalAlignment.Left,true));
+			lvResult.Columns.Add(new ColHeader("Root",500,HorizontalAlignment.Left,true));
 			lvResult.ColumnClick +=new ColumnClickEventHandler(lv_ColumnClick);
 		}
 
@@ -264,9 +264,9 @@ namespace WellaNo
 					// The second argument is the sort key: the name, the length in bytes so Size
 					// sorts by number rather than by text, and the lower-cased root.
 					item.SubItems[0] = 
-						(ListViewItem.ListViewSubItem)new LVSubItem(file,file, 1);
-					item.SubItems.Add((ListViewItem.ListViewSubItem)new LVSubItem(com.GetFileSize(fi.FullName),fi.Length,1));
-					item.SubItems.Add((ListViewItem.ListViewSubItem)new LVSubItem(com.GetFullRoot(dirName),com.GetFullRoot(dirName).ToLower(),1));
+						new LVSubItem(file,file, 1);
+					item.SubItems.Add(new LVSubItem(com.GetFileSize(fi.FullName),fi.Length,1));
+					item.SubItems.Add(new LVSubItem(com.GetFullRoot(dirName),com.GetFullRoot(dirName).ToLower(),1));
 					// The image index works only because icnIndex advances once per
 					// imgLst.Images.Add. bSearch_Click resets both together before each search.
 					item.ImageIndex = icnIndex++;
@@ -383,7 +383,6 @@ namespace WellaNo
 
 		private string FullIOPath(string fp)
 		{
-			string tmp;
 			if(fp.IndexOf(@"INTERNAL") == 0)
 			{
 				// "INTERNAL" is 8 characters and is replaced by ".", so "INTERNAL\Docs" becomes
@@ -394,8 +393,7 @@ namespace WellaNo
 			{
 				foreach(string drive in com.FlashDrives)
 				{
-					tmp = drive;
-					if(fp.ToUpper().IndexOf(tmp) == 0)
+					if(fp.ToUpper().IndexOf(drive) == 0)
 						return ".\\"+fp;
 				}
 				return fp;

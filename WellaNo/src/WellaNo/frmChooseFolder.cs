@@ -176,7 +176,6 @@ namespace WellaNo
             else {
                 // The trailing backslash lets ExpandSpace also open the last segment of Address.
                 ExpandSpace(tv.Nodes, Address+"\\", "");
-                string[] foldernames = Address.Split('\\');
             }
             tv.EndUpdate();
             stopLoading = true;

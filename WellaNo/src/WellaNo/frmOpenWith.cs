@@ -197,7 +197,7 @@ namespace WellaNo
                 foreach (string n in names) {
                     // The same SHFILEINFO is reused for every file, so a failed lookup leaves the
                     // previous file's icon handle, already destroyed, in it.
-                    Win32.SHGetFileInfo((string)n, 0, ref shinfo, (uint)Marshal.SizeOf(shinfo), Win32.SHGFI_ICON | Win32.SHGFI_SMALLICON);
+                    Win32.SHGetFileInfo(n, 0, ref shinfo, (uint)Marshal.SizeOf(shinfo), Win32.SHGFI_ICON | Win32.SHGFI_SMALLICON);
 
                     ico = Icon.FromHandle(shinfo.hIcon);
                     imageListMemoryProgramms.Images.Add(ico);
