@@ -108,7 +108,7 @@ namespace PelroRa
 
         Cursor.Current = Cursors.WaitCursor;
 
-        int GetError = Win32.WSALookupServiceBegin(queryData, 2, ref hLookup);
+        int GetError = Win32.WSALookupServiceBegin(queryData, (int)Win32.LookupServiceFlag.LUP_CONTAINERS, ref hLookup);
         if (GetError != 0)
         {
           Win32.WSACleanup();
@@ -160,7 +160,7 @@ namespace PelroRa
 
           // Only addresses whose first byte matches AddressFamilyBluetooth get deviceAddr, from
           // bytes 8 to 13. Others are still listed, with deviceAddr left null.
-          if (di.sockAddr[0] == 32)
+          if (di.sockAddr[0] == (byte)AddressFamilyBluetooth)
           {
             di.deviceAddr = new byte[6];
 

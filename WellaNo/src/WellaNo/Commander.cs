@@ -1323,9 +1323,7 @@ namespace WellaNo
 					if ((fi.Attributes & FileAttributes.ReadOnly)==FileAttributes.ReadOnly)
 					{
 						if (MessageBox.Show("Do you really want to rename this file, that is meant only for reading?","Attention",MessageBoxButtons.YesNo,MessageBoxIcon.Question,MessageBoxDefaultButton.Button2)==DialogResult.No) return false;
-						// ReadOnly is the value 1 and is known to be set here, so subtracting 1
-						// clears only that flag.
-						fi.Attributes=fi.Attributes-1;
+						fi.Attributes=fi.Attributes&~FileAttributes.ReadOnly;
 					}
 					else
 					{
@@ -1343,7 +1341,7 @@ namespace WellaNo
 					if ((di.Attributes & FileAttributes.ReadOnly)==FileAttributes.ReadOnly)
 					{
 						if (MessageBox.Show("Do you really want to rename this folder, that is meant only for reading?","Attention",MessageBoxButtons.YesNo,MessageBoxIcon.Question,MessageBoxDefaultButton.Button2)==DialogResult.No) return false;
-						di.Attributes=di.Attributes-1;
+						di.Attributes=di.Attributes&~FileAttributes.ReadOnly;
 						flagAtt=true;
 					}
 					else
@@ -1423,12 +1421,10 @@ namespace WellaNo
 				FileInfo fi=new FileInfo(currentDirectory);
 				if (fi.Exists)
 				{
-					// The attribute text contains "readonly" only when that flag is set, so
-					// subtracting 1 clears just the ReadOnly bit.
 					if (fi.Attributes.ToString().ToLower().IndexOf("readonly")!=-1)
 					{
 						if (MessageBox.Show("Do you really want to delete the file with the attribute only for reading?","Attention",MessageBoxButtons.YesNo,MessageBoxIcon.Question,MessageBoxDefaultButton.Button2)==DialogResult.No) return false;
-						fi.Attributes=fi.Attributes-1;
+						fi.Attributes=fi.Attributes&~FileAttributes.ReadOnly;
 					}
 					else
 					{
@@ -1444,7 +1440,7 @@ namespace WellaNo
 					if (di.Attributes.ToString().ToLower().IndexOf("readonly")!=-1)
 					{
 						if (MessageBox.Show("Do you really want to delete this folder recursively that is only for reading?","Attention",MessageBoxButtons.YesNo,MessageBoxIcon.Question,MessageBoxDefaultButton.Button2)==DialogResult.No) return false;
-						di.Attributes=di.Attributes-1;
+						di.Attributes=di.Attributes&~FileAttributes.ReadOnly;
 					}
 					else
 					{
@@ -1478,7 +1474,7 @@ namespace WellaNo
 				{
 					if (fi.Attributes.ToString().ToLower().IndexOf("readonly")!=-1)
 					{
-						fi.Attributes=fi.Attributes-1;
+						fi.Attributes=fi.Attributes&~FileAttributes.ReadOnly;
 					}
 					File.Delete(currentDirectory);
 					return true;
@@ -1488,7 +1484,7 @@ namespace WellaNo
 				{
 					if (di.Attributes.ToString().ToLower().IndexOf("readonly")!=-1)
 					{
-						di.Attributes=di.Attributes-1;
+						di.Attributes=di.Attributes&~FileAttributes.ReadOnly;
 					}
 					DeletingObject(path,fp);
 				}
@@ -1513,7 +1509,7 @@ namespace WellaNo
 				{
 					if (fi.Attributes.ToString().ToLower().IndexOf("readonly")!=-1)
 					{
-						fi.Attributes=fi.Attributes-1;
+						fi.Attributes=fi.Attributes&~FileAttributes.ReadOnly;
 					}
 					File.Delete(path);
 					return true;
@@ -1523,7 +1519,7 @@ namespace WellaNo
 				{
 					if (di.Attributes.ToString().ToLower().IndexOf("readonly")!=-1)
 					{
-						di.Attributes=di.Attributes-1;
+						di.Attributes=di.Attributes&~FileAttributes.ReadOnly;
 					}
 					DeletingObject(path);
 				}
@@ -1554,7 +1550,7 @@ namespace WellaNo
 				{
 					// Удаляем файлы:
 					if ((fi.Attributes & FileAttributes.ReadOnly)==FileAttributes.ReadOnly)
-						fi.Attributes=fi.Attributes-1;
+						fi.Attributes=fi.Attributes&~FileAttributes.ReadOnly;
 					File.Delete(curr+"\\"+path+"\\"+fi.Name);
 				}
 				// Извлекаем вложенные каталоги:
@@ -1567,7 +1563,7 @@ namespace WellaNo
 				}	
 				// Наконец, удаляем текущий каталог:
 				if ((di.Attributes & FileAttributes.ReadOnly)==FileAttributes.ReadOnly)
-					di.Attributes=di.Attributes-1;
+					di.Attributes=di.Attributes&~FileAttributes.ReadOnly;
 				di.Delete(); 
 			}
 			catch(Exception ex)
@@ -1592,7 +1588,7 @@ namespace WellaNo
 				{
 					// Удаляем файлы:
 					if ((fi.Attributes & FileAttributes.ReadOnly)==FileAttributes.ReadOnly)
-						fi.Attributes=fi.Attributes-1;
+						fi.Attributes=fi.Attributes&~FileAttributes.ReadOnly;
 					File.Delete(path+"\\"+fi.Name);
 				}
 				// Извлекаем вложенные каталоги:
@@ -1605,7 +1601,7 @@ namespace WellaNo
 				}	
 				// Наконец, удаляем текущий каталог:
 				if ((di.Attributes & FileAttributes.ReadOnly)==FileAttributes.ReadOnly)
-					di.Attributes=di.Attributes-1;
+					di.Attributes=di.Attributes&~FileAttributes.ReadOnly;
 				di.Delete(); 
 			}
 			catch(Exception ex)
