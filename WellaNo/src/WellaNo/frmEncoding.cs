@@ -32,7 +32,7 @@ namespace WellaNo
         private System.Windows.Forms.TabControl tc;
 		private System.Windows.Forms.TabPage tpOption;
 		private System.Windows.Forms.Label lDestFolder;
-		private System.Windows.Forms.TabPage tbResult;
+		private System.Windows.Forms.TabPage tpResult;
 		private System.Windows.Forms.Button bChooseDestFolder;
 		private System.Windows.Forms.TextBox tbDestFolder;
 		private System.Windows.Forms.CheckBox cbDelete;
@@ -92,7 +92,7 @@ namespace WellaNo
             this.bChooseDestFolder = new System.Windows.Forms.Button();
             this.tbDestFolder = new System.Windows.Forms.TextBox();
             this.lDestFolder = new System.Windows.Forms.Label();
-            this.tbResult = new System.Windows.Forms.TabPage();
+            this.tpResult = new System.Windows.Forms.TabPage();
             this.lProcents = new System.Windows.Forms.Label();
             this.prbProcess = new System.Windows.Forms.ProgressBar();
             this.lvResult = new System.Windows.Forms.ListView();
@@ -104,13 +104,13 @@ namespace WellaNo
             this.inputPanel = new Microsoft.WindowsCE.Forms.InputPanel();
             this.tc.SuspendLayout();
             this.tpOption.SuspendLayout();
-            this.tbResult.SuspendLayout();
+            this.tpResult.SuspendLayout();
             this.SuspendLayout();
             // 
             // tc
             // 
             this.tc.Controls.Add(this.tpOption);
-            this.tc.Controls.Add(this.tbResult);
+            this.tc.Controls.Add(this.tpResult);
             this.tc.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tc.Location = new System.Drawing.Point(0, 0);
             this.tc.Name = "tc";
@@ -239,17 +239,17 @@ namespace WellaNo
             this.lDestFolder.Size = new System.Drawing.Size(348, 26);
             this.lDestFolder.Text = "Choose destination folder:";
             // 
-            // tbResult
+            // tpResult
             // 
-            this.tbResult.AutoScroll = true;
-            this.tbResult.BackColor = System.Drawing.Color.DarkSeaGreen;
-            this.tbResult.Controls.Add(this.lProcents);
-            this.tbResult.Controls.Add(this.prbProcess);
-            this.tbResult.Controls.Add(this.lvResult);
-            this.tbResult.Location = new System.Drawing.Point(0, 0);
-            this.tbResult.Name = "tbResult";
-            this.tbResult.Size = new System.Drawing.Size(480, 492);
-            this.tbResult.Text = "Result";
+            this.tpResult.AutoScroll = true;
+            this.tpResult.BackColor = System.Drawing.Color.DarkSeaGreen;
+            this.tpResult.Controls.Add(this.lProcents);
+            this.tpResult.Controls.Add(this.prbProcess);
+            this.tpResult.Controls.Add(this.lvResult);
+            this.tpResult.Location = new System.Drawing.Point(0, 0);
+            this.tpResult.Name = "tpResult";
+            this.tpResult.Size = new System.Drawing.Size(480, 492);
+            this.tpResult.Text = "Result";
             // 
             // lProcents
             // 
@@ -322,7 +322,7 @@ namespace WellaNo
             this.Closing += new System.ComponentModel.CancelEventHandler(this.frmEncoding_Closing);
             this.tc.ResumeLayout(false);
             this.tpOption.ResumeLayout(false);
-            this.tbResult.ResumeLayout(false);
+            this.tpResult.ResumeLayout(false);
             this.ResumeLayout(false);
 
         }
@@ -769,7 +769,7 @@ namespace WellaNo
             // Files advance the bar to 96 in total, and the last steps jump straight to 100 once
             // all files are done. If count is zero the float division gives infinity, but no
             // per-file step runs then.
-            pr = (float)(96f / count);
+            pr = 96f / count;
             #endregion
 
             current = 0;
